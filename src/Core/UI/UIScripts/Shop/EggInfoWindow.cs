@@ -1,0 +1,43 @@
+using Game.Code.Core.AppData;
+using Game.Code.Core.Content.Characters;
+using UnityEngine;
+
+namespace Game.Code.Core.UI.UIScripts.Shop
+{
+    /// <summary>
+    /// Panel showing an egg's name, hatch time, difficulty and description.
+    /// </summary>
+    public class EggInfoWindow : MonoBehaviour
+    {
+        public tk2dTextMesh NameLabel;
+        public tk2dTextMesh HatchLabel;
+        public tk2dTextMesh DifficultyLabel;
+        public tk2dTextMesh DescriptionLabel;
+
+        public void CloseWindow()
+        {
+            gameObject.SetActive(false);
+        }
+
+        public void OpenWindow(Egg _egg)
+        {
+            // Activated before the labels are filled.
+            gameObject.SetActive(true);
+
+            AppendText(NameLabel, _egg.ItemName);
+            // Uses formatTime, so hatch time reads as days, hours and minutes.
+            AppendText(HatchLabel, HatchPanel.formatTime(_egg.timeToHatch));
+            AppendText(DifficultyLabel, _egg.difficulty);
+            AppendText(DescriptionLabel, _egg.description);
+        }
+
+        /// <summary>
+        /// Replaces the label's text and rebuilds its mesh immediately.
+        /// </summary>
+        void AppendText(tk2dTextMesh mesh, string text)
+        {
+            mesh.text = text;
+            mesh.ForceBuild();
+        }
+    }
+}

@@ -1,0 +1,2 @@
+using System;
+namespace Game.Code{[AttributeUsage(AttributeTargets.Parameter|AttributeTargets.Method,Inherited=true)]public sealed class RazorSectionAttribute:Attribute{public RazorSectionAttribute(){}}}
