@@ -132,5 +132,7 @@ namespace Game.Code.Core.AppData
 				PlayerPrefs.SetInt ("Tut-_playgroundState", value);
 			}
 		}
+
+		public static class TutorialPhase { public const int Start = 0; public const int Finished = 11; }
 	}
 }

@@ -143,11 +143,11 @@ namespace Game.Code.Core.UI.UIScripts
 			localPosition.SetProperty(new Vector3(transform.localPosition.x, transform.localPosition.y, -15));
 		
 			// Tutorial step 5 advances only by dragging the map card.
-			if (cardType==Game.Code.Core.UI.UIScripts.UITypes.MapView 
+			if (cardType==UITypes.MapView 
 			    && ApplicationData.IsTutorial
-			    && MonoSingletonPersistent<Tutorial>.Instance.CurrentState == 5)
+			    && MonoSingletonPersistent<AppData.Tutorial>.Instance.CurrentState == 5)
 			{
-				MonoSingletonPersistent<Tutorial>.Instance.CurrentState = 6;
+				MonoSingletonPersistent<AppData.Tutorial>.Instance.CurrentState = 6;
 			}
 		}
 

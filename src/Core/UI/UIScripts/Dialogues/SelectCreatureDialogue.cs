@@ -234,8 +234,8 @@ namespace Game.Code.Core.UI.UIScripts.Dialogues
             // The tutorial moves from state 0 to 1 only when creature 0 is confirmed. Other states
             // are left alone.
             if (ApplicationData.IsTutorial && selectedCreature.getId()==0)
-                if (MonoSingletonPersistent<Tutorial>.Instance.CurrentState == 0)
-                    MonoSingletonPersistent<Tutorial>.Instance.CurrentState++;
+                if (MonoSingletonPersistent<AppData.Tutorial>.Instance.CurrentState == 0)
+                    MonoSingletonPersistent<AppData.Tutorial>.Instance.CurrentState++;
 
 
             if (selectedCreature != null)

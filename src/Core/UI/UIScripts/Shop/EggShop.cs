@@ -141,9 +141,9 @@ namespace Game.Code.Core.UI.UIScripts.Shop
         /// </summary>
         private void ContinueTutorial()
         {
-            if (ApplicationData.IsTutorial && MonoSingletonPersistent<Tutorial>.Instance.CurrentState == TutorialState.AccessShop)
+            if (ApplicationData.IsTutorial && MonoSingletonPersistent<AppData.Tutorial>.Instance.CurrentState == TutorialState.AccessShop)
             {
-                MonoSingletonPersistent<Tutorial>.Instance.CurrentState = TutorialState.PickUnderwear;
+                MonoSingletonPersistent<AppData.Tutorial>.Instance.CurrentState = TutorialState.PickUnderwear;
             }
         }
 
@@ -231,9 +231,9 @@ namespace Game.Code.Core.UI.UIScripts.Shop
 
 			int price = TotalPrice;
 
-            if (ApplicationData.IsTutorial && MonoSingletonPersistent<Tutorial>.Instance.CurrentState == TutorialState.PickUnderwear)
+            if (ApplicationData.IsTutorial && MonoSingletonPersistent<AppData.Tutorial>.Instance.CurrentState == TutorialState.PickUnderwear)
             {
-                MonoSingletonPersistent<Tutorial>.Instance.CurrentState = TutorialState.SelectContent;
+                MonoSingletonPersistent<AppData.Tutorial>.Instance.CurrentState = TutorialState.SelectContent;
             }
 
             // A click after free changes only clears the change flags. The button then reads

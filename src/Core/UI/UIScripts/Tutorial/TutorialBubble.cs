@@ -177,7 +177,7 @@ namespace Game.Code.Core.UI.UIScripts.Tutorial
             if (Application.isPlaying)
             {
                 transform.localScale = Vector3.zero;
-                Ease.Instance.Vector3(Vector3.zero, Vector3.one, 0.5f, EaseType.InOut, UpdateScale, null, false);
+                Ease.Instance.Vector3(Vector3.zero, Vector3.one, 0.5f, EaseType.InOut, UpdateScale, null, false).Start();
             }
         }
 
