@@ -133,6 +133,41 @@ namespace Example
 			block.AddComponent<tk2dSprite>();
 			BuildDialogue("AskPlayer", true);
 			BuildDialogue("Notify", false);
+			// The shop items a save names by asset: the restaurant's and the hospital's.
+			RegisterFoods();
+			RegisterMedicines();
+		}
+
+		/// <summary>
+		/// Food0..24: category i % 5, price 10 * i (Food0 is free), hunger buff 5 + i.
+		/// </summary>
+		private static void RegisterFoods()
+		{
+			for (int i = 0; i < 25; i++)
+			{
+				var food = Prefab("Content/ShopItems/Food/Food" + i).AddComponent<Food>();
+				Set(food, "_name", "FOOD" + i);
+				food.foodCategory = (Food.FoodCategory)(i % 5);
+				food.price = 10 * i;
+				food.Buff = 5 + i;
+			}
+		}
+
+		/// <summary>
+		/// Medicine0..13: category i % 4 (Medicine, Elixir, Elixier, Vitamin), buff type i % 3 (Health,
+		/// Fun, Hunger), price 20 + 10 * i, buff 10 + i.
+		/// </summary>
+		private static void RegisterMedicines()
+		{
+			for (int i = 0; i < 14; i++)
+			{
+				var medicine = Prefab("Content/ShopItems/Medicines/Medicine" + i).AddComponent<Medicine>();
+				Set(medicine, "_name", "MEDICINE" + i);
+				medicine.category = (Medicine.Category)(i % 4);
+				medicine.buffType = (Medicine.BuffType)(i % 3);
+				medicine.price = 20 + 10 * i;
+				medicine.Buff = 10 + i;
+			}
 		}
 
 		/// <summary>
@@ -174,6 +209,7 @@ namespace Example
 			Set(egg, "_pattern", pattern);
 			Set(egg, "_extra", extra);
 			Set(egg, "_dirtSprite", dirt);
+			egg.mouthMesh = Node("MouthMesh", root).AddComponent<MeshFilter>();
 			Set(egg, "_eyeLits", eyeLids);
 			Set(egg, "_eyeBalls", eyeBalls);
 		}

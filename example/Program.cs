@@ -19,13 +19,13 @@ namespace Example
 			for (int launch = 1; launch <= 2; launch++)
 			{
 				Console.WriteLine("== Launch " + launch + " on " + dataPath);
-				PlaySession();
+				PlaySession(dataPath);
 			}
 		}
 
-		public static void PlaySession()
+		public static void PlaySession(string dataPath)
 		{
-			OpeningScene.Build(Application.persistentDataPath);
+			OpeningScene.Build(dataPath);
 			Engine.Run(0.5f);
 			Report("started");
 

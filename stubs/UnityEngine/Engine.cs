@@ -318,6 +318,14 @@ namespace UnityEngine
 			var component = o as Component;
 			if (go != null)
 			{
+				// Scripts go first, so their OnDisable/OnDestroy still find the object's other components.
+				foreach (var c in go._components.ToArray())
+				{
+					if (c is MonoBehaviour)
+					{
+						DestroyNow(c);
+					}
+				}
 				foreach (var c in go._components.ToArray())
 				{
 					if (!(c is Transform))

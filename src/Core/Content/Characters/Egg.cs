@@ -303,13 +303,15 @@ namespace Game.Code.Core.Content.Characters
 						Debug.Log(" Was sleeping for: " + (TimeManagment.GetSystemTime() - WentSleepAt));
 						WentSleepAt = 0;
 
-						// After a further 0.1 s the tank is shown dark again to match the restored
-						// sleep state.
+						// After a further 0.1 s, if the current place is a tank, it is shown dark again
+						// to match the restored sleep state.
 						var lCRcoroutineInstance = new CoroutineInstance(delegate {
 							if(MonoSingletonPersistent<ContentHandler>.Instance.CurrentPlace.type == Game.Code.Core.Content.Places.Place.PlaceType.Tank)
+							{
 								MonoSingletonPersistent<ContentHandler>.Instance.CurrentPlace.lightOn = false;
-							MonoSingletonPersistent<ContentHandler>.Instance.CurrentPlace.transform.FindChild("Dark").gameObject.SetActive(true);
-							MonoSingletonPersistent<ContentHandler>.Instance.CurrentPlace.transform.FindChild("light").gameObject.SetActive(true);
+								MonoSingletonPersistent<ContentHandler>.Instance.CurrentPlace.transform.FindChild("Dark").gameObject.SetActive(true);
+								MonoSingletonPersistent<ContentHandler>.Instance.CurrentPlace.transform.FindChild("light").gameObject.SetActive(true);
+							}
 						},0.1f);
 						lCRcoroutineInstance.Start();
 					}
@@ -388,9 +390,9 @@ namespace Game.Code.Core.Content.Characters
 			
 			set
 			{
-                // Stores the value plus the current loss, so the getter returns exactly this value
-                // right after.
-                _hunger = (int)(HungerLosePerHour * timeLived / 60f / 60f) + (int)(HungerLosePerHour * timeSlept / 60f / 60f * 0.5f) + value;
+                // Stores the value plus the current loss minus the sleep credit, so the getter
+                // returns exactly this value right after.
+                _hunger = (int)(HungerLosePerHour * timeLived / 60f / 60f) - (int)(HungerLosePerHour * timeSlept / 60f / 60f * 0.5f) + value;
 			}
 		}
         
@@ -442,7 +444,7 @@ namespace Game.Code.Core.Content.Characters
 
 			set
 			{
-                _fun = (int)(FunLosePerHour * timeLived / 60f / 60f) + (int)(FunLosePerHour * timeSlept / 60f / 60f * 0.5f) + value;
+                _fun = (int)(FunLosePerHour * timeLived / 60f / 60f) - (int)(FunLosePerHour * timeSlept / 60f / 60f * 0.5f) + value;
 			}
 		}
 

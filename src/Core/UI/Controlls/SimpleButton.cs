@@ -229,16 +229,17 @@ namespace Game.Code.Core.UI.Controlls
     private void TakePhoto()
     {
       // At most one photo per 5 units of system time. A press inside that window does nothing at
-      // all.
+      // all. The loading overlay shows only when a photo is really taken, since only then does
+      // OpenScreenShot hide it again.
       if (TimeManagment.GetSystemTime() - LastPhotoTookAt > 5)
       {
-        MonoSingletonPersistent<Loading>.Instance.Show();
         LastPhotoTookAt = TimeManagment.GetSystemTime();
 
         SoundManager.GetInstance().Play("Photo");
 
         if (MonoSingleton<PlayerData>.Instance.CurrentEgg != null && MonoSingleton<PlayerData>.Instance.SelectedCreature != null)
         {
+          MonoSingletonPersistent<Loading>.Instance.Show();
           MonoSingleton<PlayerData>.Instance.SelectedCreature.TakeNewScreenShot();
 
           // Analytics

@@ -99,11 +99,12 @@ namespace Game.Code.Core.Content.Places.Games
         }
 
         /// <summary>
-        /// Stores the current UTC time as text; tsdifference parses it back with TryParse.
+        /// Locks the game until timeToBeLockedFor seconds from now (UTC), stored as text;
+        /// tsdifference parses it back with TryParse.
         /// </summary>
         public void ResetTimer()
         {
-            LockedUntil = string.Empty + DateTime.UtcNow;
+            LockedUntil = string.Empty + DateTime.UtcNow.AddSeconds(timeToBeLockedFor);
         }
 
         #region Virtual
