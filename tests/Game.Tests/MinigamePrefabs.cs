@@ -91,12 +91,6 @@ namespace Game.Tests
 			return root;
 		}
 
-		/// <summary>The same as Game (both names are in use).</summary>
-		public static GameObject GamePlace<T>(string name, Minigame.Category category) where T : Minigame
-		{
-			return Game<T>(name, category);
-		}
-
 		private static tk2dTextMesh Value(GameObject addon, string name)
 		{
 			var value = Label(Node(name, addon), "Value");

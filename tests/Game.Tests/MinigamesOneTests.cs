@@ -18,38 +18,8 @@ namespace Game.Tests
 	/// Lights, Pexeso, Puzzle, 2048 and Find the sad egg, each loaded through Minigame.OnAction and played with
 	/// its own handlers to the result dialogue.
 	/// </summary>
-	public class MinigamesOneTests : GameTest
+	public class MinigamesOneTests : MinigameTest
 	{
-		private float _coins;
-		private int _fun;
-
-		/// <summary>Starts the game as a Playground tile does, with the egg's fun at 50 and the coins remembered.</summary>
-		private T Open<T>(T asset) where T : Minigame
-		{
-			MinigamePrefabs.Register();
-			_coins = Player.Currency;
-			Player.CurrentEgg.fun = 50;
-			_fun = 50;
-			asset.OnAction();
-			Engine.Run(2f);
-			return CurrentPlace.GetComponent<T>();
-		}
-
-		private static MinigameAddon Addon
-		{
-			get { return CurrentPlace.GetComponentsInChildren<MinigameAddon>()[0]; }
-		}
-
-		private static void TapToStart()
-		{
-			Tap(Addon.transform.FindChild("TapToStart").gameObject, 0.1f);
-		}
-
-		private static Dialogue Result
-		{
-			get { return Dialogue.Dialogues.FirstOrDefault(d => d.name.StartsWith("NotifyPlayerWonMinigame")); }
-		}
-
 		/// <summary>The result's title, score and best, whether it shows the record badge, and fun and coins gained.</summary>
 		private string Outcome()
 		{
@@ -92,10 +62,10 @@ namespace Game.Tests
 
 			Solve(bulbs);
 			Assert.All(bulbs, b => Assert.Equal("lightbulb", Sprite(b)));
-			float clock = Addon.Time;
+			float clock = Addon(CurrentPlace).Time;
 			Engine.Run(1.15f);
 			Assert.Null(Result);
-			Assert.Equal(clock, Addon.Time);
+			Assert.Equal(clock, Addon(CurrentPlace).Time);
 			Engine.Run(0.1f);
 
 			// Tier 1 under 10 s: 10 coins and 30 fun, handed over swapped (SPEC S1, left as it is).
@@ -186,10 +156,10 @@ namespace Game.Tests
 			Engine.Run(0.1f);
 			Assert.False(first.Revealed || second.Revealed);
 			Assert.Equal("pexeso", first.GetComponent<tk2dSprite>().CurrentSprite.name);
-			Assert.Equal(0, Addon.Score);
+			Assert.Equal(0, Addon(CurrentPlace).Score);
 
 			OpenPair(cards.Where(c => c.Type == first.Type));
-			Assert.Equal(1, Addon.Score);
+			Assert.Equal(1, Addon(CurrentPlace).Score);
 			Assert.Equal(2, Cards().Length);
 			Engine.Run(47f);
 			Assert.Null(Result);
@@ -245,7 +215,7 @@ namespace Game.Tests
 			Engine.Run(1f);
 			Assert.All(loose, p => Assert.Equal(Home(p).y, p.transform.position.y, 3));
 
-			TapToStart();
+			TapToStart(CurrentPlace, 0.1f);
 			Engine.Run(2f);
 			Assert.All(loose, p => Assert.True(p.transform.localPosition.y > 1.2f));
 			while (pieces.Any(p => !p.InPosition))
@@ -269,7 +239,7 @@ namespace Game.Tests
 			Launch();
 			var game = Open(MinigamesOnePrefabs.Puzzle(1));
 			Assert.Equal(16, game._gen.map.Length);
-			TapToStart();
+			TapToStart(CurrentPlace, 0.1f);
 			Engine.Run(2f);
 			while (game._gen.map.Any(p => !p.InPosition))
 			{
@@ -308,7 +278,7 @@ namespace Game.Tests
 			Open(MinigamesOnePrefabs.G2048());
 			Swipe(Swipes[0]);
 			Assert.Empty(Tiles());
-			TapToStart();
+			TapToStart(CurrentPlace, 0.1f);
 			Assert.Equal(2, Tiles().Single().Key.Value);
 			for (int i = 0; i < 5000 && Result == null; i++)
 			{
@@ -316,7 +286,7 @@ namespace Game.Tests
 			}
 			Engine.Run(0.4f);
 			Assert.Equal(16, Tiles().Values.Select(t => (t.x, t.y)).Distinct().Count());
-			int score = Addon.Score;
+			int score = Addon(CurrentPlace).Score;
 			Assert.True(score > 0);
 			Assert.Equal("GAME-OVER score " + score + " best " + score + " record, fun +" + score / 100 + " coins +" + score / 50, Outcome());
 			Swipe(Swipes[0]);
@@ -333,7 +303,7 @@ namespace Game.Tests
 		{
 			Launch();
 			Open(MinigamesOnePrefabs.G2048());
-			TapToStart();
+			TapToStart(CurrentPlace, 0.1f);
 			Engine.Run(0.4f);
 			var random = new System.Random(7);
 			for (int i = 0; i < 40 && Result == null; i++)
@@ -361,7 +331,7 @@ namespace Game.Tests
 					Assert.Equal(old.Count, j);
 					Assert.True(now.Count < old.Count || old.Zip(old.Skip(1)).All(p => p.First.Item2 != p.Second.Item2));
 				}
-				Assert.Equal(Tiles().Keys.Sum(t => t.Value * ((int)Math.Log2(t.Value) - 1)), Addon.Score);
+				Assert.Equal(Tiles().Keys.Sum(t => t.Value * ((int)Math.Log2(t.Value) - 1)), Addon(CurrentPlace).Score);
 			}
 		}
 
@@ -385,7 +355,7 @@ namespace Game.Tests
 		{
 			Launch();
 			var game = Open(MinigamesOnePrefabs.SadEgg());
-			TapToStart();
+			TapToStart(CurrentPlace, 0.1f);
 			var cards = EggCards();
 			Assert.Equal(2, cards.Length);
 			Assert.All(cards, c => Assert.StartsWith("Egg0", c.GetComponentsInChildren<Egg>().Single().name));
@@ -393,7 +363,7 @@ namespace Game.Tests
 			Assert.InRange(game.timeLeft, 19.8f, 20f);
 
 			Tap(sad.gameObject, 0f);
-			Assert.Equal(1, Addon.Score);
+			Assert.Equal(1, Addon(CurrentPlace).Score);
 			Assert.True(sad.particleSystem.isPlaying);
 			Engine.Run(2.1f);
 			Assert.Equal(4, EggCards().Length);
@@ -409,7 +379,7 @@ namespace Game.Tests
 			Launch();
 			var game = Open(MinigamesOnePrefabs.SadEgg());
 			var frame = game._cardPrefab.transform.parent.GetComponent<tk2dSlicedSprite>();
-			TapToStart();
+			TapToStart(CurrentPlace, 0.1f);
 			var rounds = new List<string>();
 			for (int round = 0; round < 5; round++)
 			{

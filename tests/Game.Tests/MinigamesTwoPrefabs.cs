@@ -12,7 +12,7 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The places of Rats, Flappy Egg, Egg catching, Timber Egg and Don't tap the white tile
-	/// (Content/Places/Games/&lt;name&gt;, through MinigamePrefabs.GamePlace). Templates the games copy
+	/// (Content/Places/Games/&lt;name&gt;, through MinigamePrefabs.Game). Templates the games copy
 	/// live inside the place, so their references point at the loaded game.
 	/// </summary>
 	public static class MinigamesTwoPrefabs
@@ -20,7 +20,7 @@ namespace Game.Tests
 		/// <summary>Rats whose 1 s clip ends with FinishRatAnimation; a tap sends ClickedOn; hidden stun stars.</summary>
 		public static RatMinigame Rats(int count = 3)
 		{
-			var game = MinigamePrefabs.GamePlace<RatMinigame>("Rats", Minigame.Category.Rats).GetComponent<RatMinigame>();
+			var game = MinigamePrefabs.Game<RatMinigame>("Rats", Minigame.Category.Rats).GetComponent<RatMinigame>();
 			game.rats = new List<Rat>();
 			for (int i = 0; i < count; i++)
 			{
@@ -39,7 +39,7 @@ namespace Game.Tests
 		/// <summary>A bird (kinematic until the first tap, the egg rides on it), inactive pipe templates at x 2, a Floor.</summary>
 		public static FlappyEggMinigame Flappy(FlappyEggMinigame.FlappyBirdType type)
 		{
-			var game = MinigamePrefabs.GamePlace<FlappyEggMinigame>("Flappy" + type, Minigame.Category.FlappyEgg).GetComponent<FlappyEggMinigame>();
+			var game = MinigamePrefabs.Game<FlappyEggMinigame>("Flappy" + type, Minigame.Category.FlappyEgg).GetComponent<FlappyEggMinigame>();
 			game.Type = type;
 			var bird = Node("Bird", game.gameObject);
 			bird.AddComponent<Rigidbody>().isKinematic = true;
@@ -77,7 +77,7 @@ namespace Game.Tests
 		/// (its first child the broken egg), and the Ground.</summary>
 		public static EggCatchingMinigame EggCatching()
 		{
-			var game = MinigamePrefabs.GamePlace<EggCatchingMinigame>("EggCatching", Minigame.Category.EggCatching).GetComponent<EggCatchingMinigame>();
+			var game = MinigamePrefabs.Game<EggCatchingMinigame>("EggCatching", Minigame.Category.EggCatching).GetComponent<EggCatchingMinigame>();
 			var basket = Node("Basket", game.gameObject);
 			game.basket = basket.AddComponent<BoxCollider>();
 			basket.AddComponent<tk2dUIDragItem>();
@@ -104,7 +104,7 @@ namespace Game.Tests
 		/// the time bar (100 wide) and the layer template with its three branches and trunk.</summary>
 		public static TimberEgg Timber()
 		{
-			var game = MinigamePrefabs.GamePlace<TimberEgg>("TimberEgg", Minigame.Category.TimberEgg).GetComponent<TimberEgg>();
+			var game = MinigamePrefabs.Game<TimberEgg>("TimberEgg", Minigame.Category.TimberEgg).GetComponent<TimberEgg>();
 			var root = game.gameObject;
 			game.LeftItem = Node("Left", root).AddComponent<tk2dUIItem>();
 			game.RightItem = Node("Right", root).AddComponent<tk2dUIItem>();
@@ -127,7 +127,7 @@ namespace Game.Tests
 		/// <summary>The tile template (sliced sprite and tap item come with it) inside the place.</summary>
 		public static DontTap DontTap()
 		{
-			var game = MinigamePrefabs.GamePlace<DontTap>("DontTap", Minigame.Category.DontTapWhite).GetComponent<DontTap>();
+			var game = MinigamePrefabs.Game<DontTap>("DontTap", Minigame.Category.DontTapWhite).GetComponent<DontTap>();
 			var tile = Node("Tile", game.gameObject).AddComponent<DontTapTile>();
 			Set(tile, "minigame", game);
 			Set(game, "prefabTile", tile);

@@ -14,37 +14,8 @@ namespace Game.Tests
 {
 	/// <summary>Rats, Flappy Egg, Egg catching, Timber Egg and Don't tap the white tile, each opened by
 	/// Minigame.OnAction on its place asset (what a Playground tile calls) and played through its handlers.</summary>
-	public class MinigamesTwoTests : GameTest
+	public class MinigamesTwoTests : MinigameTest
 	{
-		private float _coins;
-		private int _fun;
-
-		private T Open<T>(T asset) where T : Minigame
-		{
-			MinigamePrefabs.Register();
-			_coins = Player.Currency;
-			Player.CurrentEgg.fun = 50;
-			_fun = Player.CurrentEgg.fun;
-			asset.OnAction();
-			Engine.Run(1.5f);
-			return CurrentPlace.GetComponent<T>();
-		}
-
-		private static MinigameAddon Addon(Component game)
-		{
-			return game.GetComponentsInChildren<MinigameAddon>()[0];
-		}
-
-		private static void TapToStart(Component game)
-		{
-			Tap(Addon(game).transform.FindChild("TapToStart").gameObject, 0);
-		}
-
-		private static Dialogue Result
-		{
-			get { return Dialogue.Dialogues.SingleOrDefault(d => d.name.StartsWith("NotifyPlayerWonMinigame")); }
-		}
-
 		private static void RunUntil(Func<bool> done, float seconds = 30f, Action everyFrame = null)
 		{
 			for (float t = 0; t < seconds && !done(); t += 0.02f)
