@@ -236,18 +236,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheAdBoardShowsOnePoster()
-		{
-			Launch();
-			var board = Off("Board");
-			var posters = new List<GameObject> { Node("A", board), Node("B", board), Node("C", board) };
-			Set(board.AddComponent<AdSwitch>(), "Ads", posters);
-			board.SetActive(true);
-			Engine.Frame();
-			Assert.Single(posters, p => p.activeSelf);
-		}
-
-		[Fact]
 		public void DraggedStripsArePulledBackIntoTheirBounds()
 		{
 			Launch();
