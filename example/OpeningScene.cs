@@ -31,6 +31,14 @@ namespace Example
 		public static readonly string[] ExtraNames = { "none", "bow", "crown" };
 		public static readonly string[] CreatureNames = { "TIMUKO-NAME", "BUBU-NAME", "GRUMPA-NAME" };
 
+		/// <summary>The clips of the SoundManager, named as the game asks for them; placeholders without samples.</summary>
+		private static readonly string[] SoundNames =
+		{
+			"ButtonClick", "Click", "Eat", "LampTurnOnOff", "Yawn", "Sleep", "Bored", "Laugh", "RollTick", "Photo",
+			"Cough", "Egg-Hatch", "BearClick", "PexesoScore", "FlappyCrash", "CatchScore", "Victory", "2048Join",
+			"TimberHatch", "RatSlapA", "RatSlapB", "RatGone", "FindSadScore", "Water", "Soap"
+		};
+
 		private static GameObject _assets;
 
 		/// <summary>
@@ -63,7 +71,9 @@ namespace Example
 			Set(content, "_dataCache", Node("DataCache", game).transform);
 			Set(content, "_placeTranslation", translation);
 			game.AddComponent<Game.Code.Core.AppData.Tutorial>().objectsDisabledInTutorial = new List<GameObject>();
-			game.AddComponent<SoundManager>();
+			var sounds = game.AddComponent<SoundManager>();
+			Set(sounds, "_clips", new List<AudioClip>(Array.ConvertAll(SoundNames, n => new AudioClip(n))));
+			Set(sounds, "_music", new AudioClip("Music"));
 			var colors = game.AddComponent<EggColorConfig>();
 			Set(colors, "_eyeColors", Colors("Eye", 0, 0, 150, 300));
 			Set(colors, "_skinColors", Colors("Skin", 0, 0, 200, 400));

@@ -40,6 +40,7 @@ namespace UnityEngine
 			PlayerPrefs.Clear();
 			Input.Clear();
 			Application.Reset(dataPath);
+			AudioSource.Played.Clear();
 			WebCamTexture.devices = new WebCamDevice[0];
 			FrameCount = 0;
 			Now = 0;

@@ -63,6 +63,7 @@ namespace Game.Tests
 				Tap(Showing(game).gameObject, 0);
 				Assert.Equal(hits, Addon(game).Score);
 			}
+			Assert.Equal(2, AudioSource.Played.Where(p => p.Key.StartsWith("RatSlap")).Select(p => p.Key).Distinct().Count());
 			RunUntil(() => Result != null);
 			Assert.Equal(0, Addon(game).Lives);
 			AssertResult(2, 1, 1);

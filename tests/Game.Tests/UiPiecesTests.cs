@@ -99,6 +99,50 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SoundOffSilencesEffectsAndLoopsSoundOnPlaysThemAtTheSlidersVolumeAndMusicFollowsItsSwitch()
+		{
+			Launch();
+			var music = SoundManager.Instance.GetComponentsInChildren<AudioSource>().Single(s => s.clip != null && s.clip.name == "Music");
+			Assert.True(music.isPlaying);
+			var settings = SettingsCard();
+			var go = Off("EffectSlider");
+			var slider = go.AddComponent<SoundSlider>();
+			slider.Tag = Sound.Tag.Effect;
+			slider.SlidingItem = Node("Handle", go).AddComponent<tk2dUIItem>();
+			go.SetActive(true);
+			var water = SoundManager.Instance.GetSound("Water");
+			water.isPlaying = true;
+
+			settings.OnSoundButtonClick();
+			water.isPlaying = true;
+			AudioSource.Played.Clear();
+			SoundManager.Instance.Play("Click");
+			Assert.Empty(AudioSource.Played);
+			Assert.False(water.isPlaying);
+
+			slider.SlidingItem.transform.localPosition = new Vector3(0.3f, 0, 0);
+			Engine.Frame();
+			settings.OnSoundButtonClick();
+			SoundManager.Instance.Play("Click");
+			Assert.Equal(new KeyValuePair<string, float>("Click", 0.3f), AudioSource.Played.Single());
+
+			settings.OnMusicButtonClick();
+			Assert.False(music.isPlaying);
+			settings.OnMusicButtonClick();
+			Assert.True(music.isPlaying);
+			SoundManager.Instance.SetVolume(Sound.Tag.Music, 0.5f);
+			Assert.Equal(0.5f, music.volume);
+		}
+
+		[Fact]
+		public void TheBearPlaysItsClickWhenCalledByName()
+		{
+			Launch();
+			Node("Bear", null).AddComponent<Bear>().gameObject.SendMessage("PlaySound");
+			Assert.Equal("BearClick", AudioSource.Played.Last().Key);
+		}
+
+		[Fact]
 		public void HelpAndMoreGamesOpenTheirAddressesMainMenuClosesTheCardAndRestoreGrantsNothing()
 		{
 			Launch();
