@@ -138,6 +138,9 @@ namespace Example
 			}
 			var egg = Prefab("Content/Characters/Egg/Egg0");
 			BuildEgg(egg);
+			// The prefab's serialized needs: a full egg.
+			var needs = egg.GetComponent<Egg>();
+			needs._hunger = needs._fun = needs._health = 100;
 
 			var block = Prefab("UI/Effects/ContentItemBlock");
 			block.AddComponent<tk2dSprite>();

@@ -58,11 +58,6 @@ namespace UnityEngine
 			get { return _activeSelf; }
 		}
 
-		public bool activeInHierarchy
-		{
-			get { return _live; }
-		}
-
 		public void SetActive(bool value)
 		{
 			_activeSelf = value;

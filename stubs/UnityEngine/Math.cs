@@ -356,20 +356,14 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Only the size is kept: nothing reads the centre.</summary>
 	public struct Bounds
 	{
-		private Vector3 _center;
 		private Vector3 _size;
 
 		public Bounds(Vector3 center, Vector3 size)
 		{
-			_center = center;
 			_size = size;
-		}
-
-		public Vector3 center
-		{
-			get { return _center; }
 		}
 
 		public Vector3 size

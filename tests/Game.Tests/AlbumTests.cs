@@ -70,6 +70,7 @@ namespace Game.Tests
 			Tap(dialogue.UnlockButton.gameObject, 3f);
 			Assert.Equal(1, Player.SelectedCreatureToHatch);
 			Assert.True(Player.CurrentEgg.enabled);
+			Assert.Equal(new[] { 100, 100, 100 }, new[] { Player.CurrentEgg.hunger, Player.CurrentEgg.fun, Player.CurrentEgg.health });
 		}
 
 		[Fact]

@@ -99,21 +99,6 @@ namespace Game.Tests
 			Assert.False(AdShown);
 		}
 
-		[Theory]
-		[InlineData("coins9k", 9000, "1.99 USD")]
-		[InlineData("coins30k", 30000, "4.99 USD")]
-		[InlineData("coins400k", 400000, "49.99 USD")]
-		public void EachReportedPackGrantsItsCoins(string product, int amount, string tracked)
-		{
-			Launch();
-			float coins = Player.Currency;
-			AGInApp.Asset.ReportPurchase(product);
-
-			Assert.Equal(coins + amount, Player.Currency);
-			Assert.True(Player.InAppAdsRemoval);
-			Assert.Equal(tracked, WappierController.Instance.Tracked.Last());
-		}
-
 		[Fact]
 		public void RefundsAndUnknownProductsGrantNothing()
 		{

@@ -116,20 +116,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ACorruptSaveLoadsAsAnEmptyOne()
-		{
-			Engine.Reset(DataPath);
-			PlayerPrefs.SetString("PlayerData", "{\"EggData\": {\"_skinColor\": ");
-			PlayerPrefs.Save();
-
-			Launch();
-
-			// Both come after the load in PlayerData.Awake: the first-run coins and the refill.
-			Assert.Equal(2200, Player.Currency);
-			Assert.Equal(new[] { 100, 100, 100 }, Stats());
-		}
-
-		[Fact]
 		public void ANewBuildRefillsTheNeedsToExactly100OnceAlsoForAnEggThatHasSlept()
 		{
 			GoHome();

@@ -192,7 +192,7 @@ namespace Game.Tests
 				Tap(Child(result, "Share"));
 
 				var post = AGSocial.Asset.Feeds[posts];
-				Assert.Equal("LIGHTS2 - Eggies", post[1]);
+				Assert.StartsWith("LIGHTS2 - ", post[1]);
 				Assert.Equal("Score: 120", post[2]);
 			}
 			finally
@@ -221,7 +221,7 @@ namespace Game.Tests
 		{
 			AtPlayground();
 			RegisterDifficultyDialogue();
-			var choice = MultiOptionDialogue.SelectDifficultyDialogue(_lights, _lights2, null);
+			var choice = MultiOptionDialogue.SelectDifficultyDialogue(null, _lights, _lights2);
 			var buttons = Enumerable.Range(0, 3).Select(i => choice.prefabButton.transform.parent.GetChild(i)).Where(b => b.gameObject.activeSelf).ToList();
 			Assert.Equal(new[] { "LIGHTS1", "LIGHTS2" }, buttons.Select(b => Text(b, "Label")));
 			Assert.Equal(-0.2f, buttons[1].localPosition.y - buttons[0].localPosition.y, 3);

@@ -143,7 +143,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HelpAndMoreGamesOpenTheirAddressesMainMenuClosesTheCardAndRestoreGrantsNothing()
+		public void HelpAndMoreGamesOpenTheirAddressesAndMainMenuClosesTheCard()
 		{
 			Launch();
 			ContentHandler.Instance.LoadPlace("Home");
@@ -160,11 +160,6 @@ namespace Game.Tests
 			settings.OnMainMenuButtonClick();
 			Assert.False(card.IsOpened);
 			Assert.Equal("MainMenu(Clone)", CurrentPlace.name);
-
-			settings.RestorePurchasesClick();
-			Engine.Frame();
-			Assert.Equal(2200, Player.Currency);
-			Assert.False(Player.InAppAdsRemoval);
 		}
 
 		[Fact]

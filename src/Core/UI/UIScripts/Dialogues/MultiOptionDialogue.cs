@@ -28,7 +28,7 @@ namespace Game.Code.Core.UI.UIScripts.Dialogues
         public static MultiOptionDialogue SelectDifficultyDialogue(params ShopItem[] items)
         {
             var dialogue = Prefabs.Load("UI/Dialogues/MultiOptionDialogue").GetComponent<MultiOptionDialogue>();
-            dialogue.Items = items;
+            dialogue.Items = items.Where(item => item != null).ToArray();
             int count = 0;
             float height = 0.0f;
             foreach (var item in items)
