@@ -1,6 +1,5 @@
 using System.IO;
 using Game.Code.Core.AppData;
-using UnityEngine;
 
 /// <summary>
 /// Files in the application's data folder.
@@ -20,9 +19,9 @@ public static class FileIO
 		return File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
 	}
 
-	/// <summary>ApplicationData caches the folder once it has initialised; before that the engine's is used.</summary>
+	/// <summary>The folder ApplicationData caches when it initialises.</summary>
 	private static string Folder
 	{
-		get { return ApplicationData.persistentDataPath ?? Application.persistentDataPath; }
+		get { return ApplicationData.persistentDataPath; }
 	}
 }

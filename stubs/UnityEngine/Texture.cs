@@ -167,8 +167,16 @@ namespace UnityEngine
 			set { _devices = value; }
 		}
 
+		public bool isPlaying { get; private set; }
+
 		public void Play()
 		{
+			isPlaying = true;
+		}
+
+		public void Stop()
+		{
+			isPlaying = false;
 		}
 	}
 }

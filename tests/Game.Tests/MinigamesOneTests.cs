@@ -295,7 +295,7 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Over random swipes: every line is packed against the wall, its values are the old ones with disjoint
-		/// neighbouring equal pairs merged (at least one where such a pair stood), one new 2 stands on a free
+		/// neighbouring equal pairs merged from the wall (at least one where such a pair stood), one new 2 stands on a free
 		/// cell, and the score is the sum of all merged values (each tile v carries v * (log2 v - 1)).
 		/// </summary>
 		[Fact]
@@ -326,6 +326,8 @@ namespace Game.Tests
 					{
 						bool merged = old[j].Item2 != v;
 						Assert.True(!merged || (old[j + 1].Item2 == old[j].Item2 && v == 2 * old[j].Item2));
+						// Pairs merge from the wall: a tile left alone has no equal tile behind it.
+						Assert.True(merged || j + 1 == old.Count || old[j + 1].Item2 != v);
 						j += merged ? 2 : 1;
 					}
 					Assert.Equal(old.Count, j);

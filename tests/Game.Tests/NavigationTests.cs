@@ -81,10 +81,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ARequestDuringATransitionIsDroppedAndButtonsWaitForAnOpenShop()
+		public void ARequestDuringATransitionIsDroppedAMissingPlaceBlocksNothingAndButtonsWaitForAnOpenShop()
 		{
 			Start();
 			var button = Node("Button", null).AddComponent<SimpleButton>();
+			ContentHandler.Instance.LoadPlaceWithTranslation("Nowhere");
+			Engine.Run(2f);
 			_map.ClickOnRestaurant();
 			Engine.Run(0.2f);
 			_map.ClickOnHospital();

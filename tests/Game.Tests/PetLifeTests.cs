@@ -330,8 +330,8 @@ namespace Game.Tests
 			Assert.Equal(Enumerable.Range(0, 7), scheduled.Select(n => n.ID));
 			Assert.Equal(new[] { "HUNGER", "HUNGER", "HUNGER", "FUN", "FUN", "FUN", "HEALTH" }.Select(s => "NOTIFICATION-" + s + "-TITLE"), scheduled.Select(n => n.Title));
 			Assert.Equal("NOTIFICATION-HUNGER-HITS-70", scheduled[0].Text);
-			// Hunger 80 at 8/h: 80 / 8 x (1 - 70/100) = 3 h.
-			Assert.InRange((scheduled[0].FireTime - DateTime.UtcNow).TotalHours, 2.99, 3.01);
+			// Hunger 80 at 8/h down to 70: 10 / 8 = 1.25 h.
+			Assert.InRange((scheduled[0].FireTime - DateTime.UtcNow).TotalHours, 1.24, 1.26);
 
 			Engine.Pause(false);
 			Assert.Empty(scheduled);
@@ -348,8 +348,8 @@ namespace Game.Tests
 
 			var scheduled = AGNotifications.Asset.Scheduled;
 			Assert.Equal(Enumerable.Range(1, 6), scheduled.Select(n => n.ID));
-			// Hunger 60 at half of 8/h: 60 / 4 x (1 - 50/100) = 7.5 h.
-			Assert.InRange((scheduled[0].FireTime - DateTime.UtcNow).TotalHours, 7.49, 7.51);
+			// Hunger 60 at half of 8/h down to 50: 10 / 4 = 2.5 h.
+			Assert.InRange((scheduled[0].FireTime - DateTime.UtcNow).TotalHours, 2.49, 2.51);
 			// The app is open again: nothing is left pending.
 			Launch();
 			Assert.Empty(scheduled);

@@ -271,7 +271,12 @@ namespace Game.Tests
 
 			Assert.True(none == null);
 			Assert.NotNull(cam.GetComponent<MeshFilter>().mesh);
-			Assert.Equal("front", cam.renderer.material.mainTexture.name);
+			var texture = (WebCamTexture)cam.renderer.material.mainTexture;
+			Assert.Equal("front", texture.name);
+			Assert.True(texture.isPlaying);
+			Object.Destroy(cam.gameObject);
+			Engine.Frame();
+			Assert.False(texture.isPlaying);
 		}
 
 		[Fact]

@@ -135,7 +135,7 @@ namespace Game.Code.Core.AppData
                 CurrentEgg._patternId = eggData.GetFieldi("_patternId");
                 CurrentEgg._extraId = eggData.GetFieldi("_extraId");
 
-                var boughtTime = eggData.GetFieldi("boughtTime");
+                var boughtTime = eggData.GetFieldf("boughtTime");
                 // Stored divided by 100 in ExportSettings and multiplied back here. For example,
                 // 12300 is saved as 123.
                 CurrentEgg.boughtAtTime = boughtTime * 100f;

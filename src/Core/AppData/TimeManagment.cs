@@ -40,10 +40,10 @@ namespace Game.Code.Core.AppData {
         }
 
         /// <summary>
-        /// The argument is added as DateTime ticks of 100 ns, so 10,000 equals one millisecond.
+        /// The inverse of DateToJavaCurrentTimeMillis: milliseconds since the Unix epoch.
         /// </summary>
-        public static DateTime JavaCurrentTimeMillisToDate (int ticks) {
-            return new DateTime(Jan1st1970.Ticks + ticks);
+        public static DateTime JavaCurrentTimeMillisToDate (long millis) {
+            return Jan1st1970.AddMilliseconds(millis);
         }
     }
 }

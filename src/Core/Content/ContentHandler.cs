@@ -124,6 +124,7 @@ namespace Game.Code.Core.Content
             }
             else
             {
+                _currentPlace = null;
                 Debug.LogError("! Error ! loading / missing Content/Places/" + prefabName);
             }
             UIController.Instance.CloseCards();
@@ -208,6 +209,9 @@ namespace Game.Code.Core.Content
             else
             {
                 Debug.LogError("! Error ! loading / missing Content/Places/" + prefabName);
+                // The clip plays on and later transitions are let in again.
+                _placeTranslation.animation[_placeTranslation.animation.clip.name].speed = 1;
+                _waitForTranslation = false;
                 yield break;
             }
             _currentPlace.transform.parent = transform;

@@ -818,9 +818,9 @@ namespace Game.Code.Core.Content.Characters
 
         private DateTime GetTimeTillPropertyHitsVal(int propertyValue, float propertyLossPerHour, float targetValue)
         {
-            // Hours = value / rate × (1 - target/100). E.g. hunger 90 at 8/h, target 70: 90/8 ×
-            // 0.3 ≈ 3.4 h. A zero, negative, infinite or NaN result fires now.
-            float timeTillZero = (propertyValue) / propertyLossPerHour * (1 - (targetValue/100));
+            // Hours = (value - target) / rate. E.g. hunger 90 at 8/h, target 70: 20/8 = 2.5 h. A
+            // zero, negative, infinite or NaN result fires now.
+            float timeTillZero = (propertyValue - targetValue) / propertyLossPerHour;
             if (timeTillZero > 0 && !Single.IsInfinity(timeTillZero) && !Single.IsNaN(timeTillZero))
             {
                 

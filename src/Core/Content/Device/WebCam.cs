@@ -45,5 +45,14 @@ namespace Game.Code.Core.Content.Device
                 _filter.renderer.material.mainTexture = _texture;
             }
         }
+
+        private void OnDestroy()
+        {
+            // The camera device is released with the object.
+            if (_texture != null)
+            {
+                _texture.Stop();
+            }
+        }
     }
 }

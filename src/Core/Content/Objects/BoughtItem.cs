@@ -47,7 +47,10 @@ namespace Game.Code.Core.Content.Objects {
                 mesh.renderer.enabled = _item != null;
                 if (_item != null) {
                     // The mesh is built only on assignment. FixedUpdate assigns only when the list
-                    // entry changes, so this does not run every tick.
+                    // entry changes, so this does not run every tick. The previous item's mesh and
+                    // material are released first.
+                    Destroy (mesh.mesh);
+                    Destroy (mesh.renderer.material);
                     mesh.mesh = MeshConstructor.GenMeshForTexture (_item.representation);
                     mesh.renderer.material = MonoSingletonPersistent <MaterialHandler>.GetInstance().defaultMaterial;
                     mesh.renderer.material.mainTexture = _item.representation;

@@ -78,7 +78,7 @@ namespace Game.Code.Core.Content.Places.Games
             _lastActionMinigame = this;
             if (!string.IsNullOrEmpty(LockedUntil))
             {
-                if (tsdifference.Seconds > 0)
+                if (tsdifference.TotalSeconds > 0)
                 {
                     // One wait dialogue is shared by all minigames. While it exists, further
                     // locked attempts only return.

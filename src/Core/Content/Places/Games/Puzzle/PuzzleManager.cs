@@ -157,7 +157,7 @@ namespace Game.Code.Core.Content.Places.Games.Puzzle
                             isBest = true;
                         }
 
-                        AnalyticsEvent evnt = new AnalyticsEvent("Games:Puzzle:" + multiplier + ":Score", addon.Score);
+                        AnalyticsEvent evnt = new AnalyticsEvent("Games:Puzzle:" + multiplier + ":Score", score);
                         AutoSerializedAsset<AGAnalytics>.Asset.PushEvent(evnt);
 
                         _finishDialogue = Dialogue.NotifyPlayerWonMinigame(exp, coins, score, HighScore, isBest);

@@ -131,6 +131,7 @@ namespace Game.Code.Core.Content.Places.Games.TimberEgg
 				if (TimeLeft <= 0.5f)
 				{
 					End ();
+					return;
 				}
 				// Only the lowest live layer is checked; a branch on the egg's side ends the game.
 				foreach (TimberLayer layer in tree)

@@ -95,8 +95,8 @@ namespace Game.Code.Core.Content.Places.Games._2048 {
 
         private void MoveDown() {
             for (int x = 0; x < 4; x++) {
-                // Rows 3 to 1 only, because row 0 has no row below it.
-                for (int y = 3; y != 0; y--) {
+                // Rows 1 to 3 only, nearest the wall first, because row 0 has no row below it.
+                for (int y = 1; y < 4; y++) {
                     if (y > 0 && map[x,y] != null) {
                         Move (x, y, 0, -1);
                     }
@@ -106,7 +106,7 @@ namespace Game.Code.Core.Content.Places.Games._2048 {
 
         private void MoveUp() {
             for (int x = 0; x < 4; x++) {
-                for (int y = 0; y < 4; y++) {
+                for (int y = 3; y >= 0; y--) {
                     if (y < 3 && map[x,y] != null) {
                         Move (x, y, 0, 1);
                     }
@@ -147,8 +147,9 @@ namespace Game.Code.Core.Content.Places.Games._2048 {
         }
 
         private void MoveLeft() {
-            // Columns 3 to 1 only, because column 0 has no column to its left.
-            for (int x = 3; x != 0; x--) {
+            // Columns 1 to 3 only, nearest the wall first, because column 0 has no column to its
+            // left.
+            for (int x = 1; x < 4; x++) {
                 for (int y = 0; y < 4; y++) {
                     if (x > 0 && map[x, y] != null) {
                         Move (x, y, -1, 0);
@@ -158,7 +159,7 @@ namespace Game.Code.Core.Content.Places.Games._2048 {
         }
 
         private void MoveRight() {
-            for (int x = 0; x < 4; x++) {
+            for (int x = 3; x >= 0; x--) {
                 for (int y = 0; y < 4; y++) {
                     if (x < 3 && map[x, y] != null) {
                         Move (x, y, 1, 0);
