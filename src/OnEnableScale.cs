@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// Grows from the current scale to one when enabled, and shrinks to zero on Close, then
-/// deactivates. Open only activates, and the grow comes from OnEnable.
+/// deactivates. Open activates, and the grow comes from OnEnable, or from Open itself while a
+/// close is still running.
 /// </summary>
 public class OnEnableScale : MonoBehaviour
 {
@@ -45,6 +46,11 @@ public class OnEnableScale : MonoBehaviour
 
     public void Open()
     {
+        // Still active during a close, so OnEnable will not fire: the grow starts here.
+        if (gameObject.activeSelf)
+        {
+            OnOpen();
+        }
         gameObject.SetActive(true);
     }
 

@@ -163,8 +163,13 @@ namespace Game.Tests
 			Tap(entries[0].gameObject);
 			var viewer = (ScreenShotViewer)Dialogue.Dialogues.Single();
 			Assert.Equal("TIMUKO-NAME", viewer.Creature.ItemName);
-			Assert.Equal("creature-TIMUKO-NAME", viewer.transform.FindChild("Display").GetComponent<ScreenShotDisplay>().HashCode);
+			var display = viewer.transform.FindChild("Display").GetComponent<ScreenShotDisplay>();
+			Assert.Equal("creature-TIMUKO-NAME", display.HashCode);
+			var first = display.renderer.material.mainTexture;
 			viewer.Next();
+			Engine.Frame();
+			// The photo shown before is released.
+			Assert.True(first == null);
 			viewer.Next();
 			Assert.Equal(0, viewer.Ptr);
 			Input.PressKey(KeyCode.Escape);

@@ -7,6 +7,7 @@ using Game.Code.Core.UI.Controlls.Slider;
 using Game.Code.Core.UI.UIScripts;
 using Game.Code.Core.UI.UIScripts.Dialogues;
 using Game.Code.Core.UI.UIScripts.Shop;
+using Independent;
 using UnityEngine;
 using Xunit;
 using static Example.OpeningScene;
@@ -220,6 +221,12 @@ namespace Game.Tests
 			Launch();
 			Tap("Play");
 			var dialogue = SelectCreatureDialogue.Instance;
+			// A second copy, loaded in a frame as the game loads it, goes away and leaves this one and its shop as they are.
+			var shop = CurrentPlace;
+			new CoroutineInstance(() => Prefabs.Load("UI/Dialogues/SelectCreatureDialogue"), 0f).Start();
+			Engine.Run(0.1f);
+			Assert.Same(shop, CurrentPlace);
+			Assert.False(SelectCreatureDialogue.IsNull);
 			Assert.False(dialogue.BirthLabel.gameObject.activeSelf);
 			dialogue.BuySelectedCreature();
 			Engine.Frame();

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading;
 using Game.Code.Core.AppData;
@@ -93,19 +94,24 @@ namespace Game.Tests
 			AtPlayground();
 			PlayAndGoBack(_lights);
 			Assert.Equal("Playground(Clone)", CurrentPlace.name);
+			// A minute and under a second left (the stored time keeps whole seconds): the seconds part is 0.
+			while (DateTime.UtcNow.Millisecond >= 500)
+			{
+				Thread.Sleep(5);
+			}
+			_lights.LockedUntil = string.Empty + DateTime.UtcNow.AddSeconds(61);
 			var tile = Tile(_lights);
-			Assert.Matches("^5\\ds$", tile._amountLabel.text);
+			Assert.Equal("1m ", tile._amountLabel.text);
 
 			Player.Currency = 100;
 			Tap(tile.gameObject, 0.1f);
 			Tap(tile.gameObject, 0.1f);
 			var wait = Dialogue.Dialogues.Single();
-			Assert.Matches("^5\\dsec$", Text(wait, "Timer"));
-			int price = int.Parse(Text(wait, "Price/Pay/Value"));
-			Assert.InRange(price, 50, 59);
+			Assert.Equal("60sec", Text(wait, "Timer"));
+			Assert.Equal("60", Text(wait, "Price/Pay/Value"));
 			Tap(Child(wait, "Yes"));
 
-			Assert.InRange(Player.Currency, 100 - price - 1, 100 - price);
+			Assert.Equal(40, Player.Currency);
 			Assert.Equal("Lights1(Clone)", CurrentPlace.name);
 			Assert.InRange(_lights.tsdifference.TotalSeconds, 58, 60);
 			Assert.Empty(Dialogue.Dialogues);

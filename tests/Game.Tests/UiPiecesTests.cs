@@ -342,6 +342,9 @@ namespace Game.Tests
 			colorSlider.Colors = items;
 			colorSlider.SelectedColor = new Color(0.7f, 0, 0, 1);
 			Assert.Equal(2, colorSlider._selectedId);
+			// Differences of opposite sign add up: (0.4, 0.4, 0) is 0.4 from the middle swatch, 0.8 from the last.
+			colorSlider.SelectedColor = new Color(0.4f, 0.4f, 0, 1);
+			Assert.Equal(1, colorSlider._selectedId);
 		}
 
 		[Fact]

@@ -72,9 +72,8 @@ namespace Game.Code.Core.UI.Controlls.Slider
           spr.transform.parent = _slider;
           spr.transform.localScale = Vector3.one;
           // Swatches are spaced 0.25 apart from half the count left of the origin. With 4 colours,
-          // x is -0.5, -0.25, 0, 0.25. Equal entries share the first one's position because
-          // IndexOf returns the first match.
-          spr.transform.localPosition = (Vector3.zero) + new Vector3(((-colors.Count / 2.0f + colors.IndexOf(color))) / 4.0f, 0, 0);
+          // x is -0.5, -0.25, 0, 0.25.
+          spr.transform.localPosition = (Vector3.zero) + new Vector3(((-colors.Count / 2.0f + counter)) / 4.0f, 0, 0);
           spr.color = new Color(color.color.r, color.color.g, color.color.b, color.color.a);
           spr.ForceBuild();
           ColorSprites.Add(spr);
@@ -99,11 +98,11 @@ namespace Game.Code.Core.UI.Controlls.Slider
       }
       set
       {
-        // Picks the swatch with the smallest absolute sum of channel differences, ignoring alpha.
+        // Picks the swatch with the smallest sum of absolute channel differences, ignoring alpha.
         // With no swatches the id becomes -1.
         tk2dSlicedSprite closest = null;
 
-        foreach (var colorSprite in ColorSprites.Where(colorSprite => closest == null || Mathf.Abs((colorSprite.color.r - value.r) + (colorSprite.color.g - value.g) + (colorSprite.color.b - value.b)) < Mathf.Abs((closest.color.r - value.r) + (closest.color.g - value.g) + (closest.color.b - value.b))))
+        foreach (var colorSprite in ColorSprites.Where(colorSprite => closest == null || Mathf.Abs(colorSprite.color.r - value.r) + Mathf.Abs(colorSprite.color.g - value.g) + Mathf.Abs(colorSprite.color.b - value.b) < Mathf.Abs(closest.color.r - value.r) + Mathf.Abs(closest.color.g - value.g) + Mathf.Abs(closest.color.b - value.b)))
         {
           closest = colorSprite;
         }

@@ -71,8 +71,8 @@ namespace Game.Code.Core.UI.Controlls.Slider
         spr.gameObject.SetActive(true);
         spr.transform.parent = _slider;
         spr.transform.localScale = Vector3.one;
-        // Same 0.25 spacing as ColorSlider. Equal values share the first one's position.
-        spr.transform.localPosition = (Vector3.zero) + new Vector3(((-I.Count / 2.0f + I.IndexOf(color))) / 4.0f, 0, 0);
+        // Same 0.25 spacing as ColorSlider, one step per label already placed.
+        spr.transform.localPosition = (Vector3.zero) + new Vector3(((-I.Count / 2.0f + Labels.Count)) / 4.0f, 0, 0);
 
         spr.text = "" + color;
         spr.ForceBuild();

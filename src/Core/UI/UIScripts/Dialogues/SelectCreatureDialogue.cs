@@ -47,11 +47,12 @@ namespace Game.Code.Core.UI.UIScripts.Dialogues
     
         private void Awake()
         {
-            // A second copy destroys its own root, two levels up. Destroy is deferred to the end
-            // of the frame, so the rest of Awake still runs.
+            // A second copy destroys its own root, two levels up, and leaves the first one in
+            // place.
             if (MonoSingleton<SelectCreatureDialogue>._instance != null)
             {
                 Destroy(transform.parent.parent.gameObject);
+                return;
             }
 
             MonoSingleton<SelectCreatureDialogue>._instance = this;
@@ -98,7 +99,10 @@ namespace Game.Code.Core.UI.UIScripts.Dialogues
 
                 NameLabel.text = _selectedCreature.ItemName;
 
-                // In the tutorial, creature 0 shows neither description nor birth time.
+                // In the tutorial, creature 0 shows neither description nor birth time; the others
+                // show both again.
+                DescriptionLabel.gameObject.SetActive(true);
+                BirthLabel.gameObject.SetActive(true);
                 if (_selectedCreatureID == 0 && ApplicationData.IsTutorial)
                 {
                     DescriptionLabel.gameObject.SetActive(false);

@@ -32,7 +32,13 @@ namespace Game.Code.Core.UI.UIScripts.Labels
                  }
              }
 
-             if (Minigame.lastActivatedMinigame.tsdifference.Seconds > 0)
+             // With no minigame to show, there is nothing to count down.
+             if (Minigame.lastActivatedMinigame == null)
+             {
+                 return;
+             }
+
+             if (Minigame.lastActivatedMinigame.tsdifference.TotalSeconds > 0)
              {
                 if (label != null)
                  {

@@ -30,7 +30,12 @@ namespace Game.Code.Core.UI.UIScripts.Labels
         [UsedImplicitly]
         void FixedUpdate()
         {
-            if (Game.Code.Core.Content.Places.Games.Minigame.lastActivatedMinigame.tsdifference.Seconds > 0)
+            if (Game.Code.Core.Content.Places.Games.Minigame.lastActivatedMinigame == null)
+            {
+                return;
+            }
+
+            if (Game.Code.Core.Content.Places.Games.Minigame.lastActivatedMinigame.tsdifference.TotalSeconds > 0)
             {
                 label.text = string.Empty + (int) Game.Code.Core.Content.Places.Games.Minigame.lastActivatedMinigame.tsdifference.TotalSeconds + "sec";
                 label.ForceBuild();

@@ -51,6 +51,13 @@ namespace Game.Code.Core.UI.UIScripts.ScreenShots
             if (HashCode != null)
             {
                 meshFilter = GetComponent<MeshFilter>();
+                // The previous photo's texture and material are released before new ones replace
+                // them.
+                if (renderer.material.mainTexture != null)
+                {
+                    Destroy(renderer.material.mainTexture);
+                }
+                Destroy(renderer.material);
                 // Reading renderer.material gives this renderer its own material instance, so
                 // setting its texture leaves defaultMaterial's shared settings unchanged.
                 renderer.material = MonoSingletonPersistent<MaterialHandler>.GetInstance().defaultMaterial;
@@ -61,6 +68,7 @@ namespace Game.Code.Core.UI.UIScripts.ScreenShots
                 if (tex != null)
                 {
                     renderer.material.mainTexture = tex;
+                    Destroy(meshFilter.mesh);
                     meshFilter.mesh = MeshConstructor.GenMeshForTexture(renderer.material.mainTexture);
                 }
             }

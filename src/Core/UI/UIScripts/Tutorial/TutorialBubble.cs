@@ -35,7 +35,7 @@ namespace Game.Code.Core.UI.UIScripts.Tutorial
         public bool RestaurantOnly;
 
         /// <summary>
-        /// Every bubble adds itself here in Awake.
+        /// Every bubble adds itself here in Awake and leaves in OnDestroy.
         /// </summary>
         public static List<TutorialBubble> Bubbles = new List<TutorialBubble>();
 
@@ -129,6 +129,11 @@ namespace Game.Code.Core.UI.UIScripts.Tutorial
             UpdateComponent();
         }
 
+        private void OnDestroy()
+        {
+            Bubbles.Remove(this);
+        }
+
         private void Update()
         {
             // Ticking recalculate in the editor measures the ratios once. Otherwise they are reset
@@ -136,8 +141,8 @@ namespace Game.Code.Core.UI.UIScripts.Tutorial
             if (Application.isEditor && recalculate)
             {
                 recalculate = false;
-                _spriteXDimToRealRatio = (_slicedSprite.dimensions.x - _slicedSprite.borderTop - _slicedSprite.borderBottom) / _textMesh.renderer.bounds.size.x;
-                _spriteYDimToRealRatio = (_slicedSprite.dimensions.y - _slicedSprite.borderLeft - _slicedSprite.borderRight) / _textMesh.renderer.bounds.size.y;
+                _spriteXDimToRealRatio = (_slicedSprite.dimensions.x - _slicedSprite.borderLeft - _slicedSprite.borderRight) / _textMesh.renderer.bounds.size.x;
+                _spriteYDimToRealRatio = (_slicedSprite.dimensions.y - _slicedSprite.borderTop - _slicedSprite.borderBottom) / _textMesh.renderer.bounds.size.y;
             }
             else
             {
