@@ -139,8 +139,8 @@ namespace Example
 			var egg = Prefab("Content/Characters/Egg/Egg0");
 			BuildEgg(egg);
 			// The prefab's serialized needs: a full egg.
-			var needs = egg.GetComponent<Egg>();
-			needs._hunger = needs._fun = needs._health = 100;
+			var prefabEgg = egg.GetComponent<Egg>();
+			prefabEgg._hunger = prefabEgg._fun = prefabEgg._health = 100;
 
 			var block = Prefab("UI/Effects/ContentItemBlock");
 			block.AddComponent<tk2dSprite>();

@@ -44,10 +44,10 @@ public class DontTap : Minigame {
         }
     }
 
-    private GameObject InstantiateTile(Vector3 vector3) {
+    private GameObject InstantiateTile(Vector3 localPosition) {
         var tile = Instantiate (prefabTile.gameObject) as GameObject;
         tile.transform.parent        = transform;
-        tile.transform.localPosition = vector3;
+        tile.transform.localPosition = localPosition;
         tile.SetActive (true);
         return tile;
     }
@@ -120,8 +120,8 @@ public class DontTap : Minigame {
 
         Dialogue.NotifyPlayerWonMinigame (exp, gold, score, HighScore, newRecord, true);
 
-        var ttt = dontTapTile.GetComponent <tk2dSlicedSprite> ();
-        ttt.color = Color.red;
-        ttt.ForceBuild ();
+        var tileSprite = dontTapTile.GetComponent <tk2dSlicedSprite> ();
+        tileSprite.color = Color.red;
+        tileSprite.ForceBuild ();
     }
 }

@@ -29,7 +29,7 @@ namespace Game.Tests
 			return InAppTableShop.Instance.GetComponentsInChildren<InAppContent>().ToArray();
 		}
 
-		private static string Show(InAppContent row)
+		private static string RowText(InAppContent row)
 		{
 			return string.Join("|", new[] { "coinsLabel", "todoLabel", "priceLabel", "extraLabel" }
 				.Select(n => row.transform.FindChild(n).GetComponent<tk2dTextMesh>().text));
@@ -64,13 +64,13 @@ namespace Game.Tests
 			{
 				"4000|0.99 EUR|BUY|", "9000|1.99 EUR|BUY|", "400000|49.99 EUR|BUY|+ NO-ADS", "500|DO-LIKE-ON-FB|FREE|",
 				"600|DO-TWITTER-FOLLOW|FREE|", "300|DO-ON-NOTIFICATIONS|FREE|+ NO-ADS", "1000|DO-PROMOCODE|FREE|"
-			}, rows.Select(Show));
+			}, rows.Select(RowText));
 			Assert.Equal(new[] { 1, 0.55, 0.1, -0.35, -0.8, -1.25, -1.7 }, rows.Select(r => Math.Round(r.transform.localPosition.y, 2)));
 
 			Tap(InAppTableShop.Instance.transform.FindChild("Close").gameObject, 0.1f);
 			Assert.True(InAppTableShop.IsNull);
 			InRegion("en-US", () => rows = OpenShop());
-			Assert.Equal("9000|2.49 USD|BUY|", Show(rows[1]));
+			Assert.Equal("9000|2.49 USD|BUY|", RowText(rows[1]));
 		}
 
 		[Fact]
@@ -128,7 +128,7 @@ namespace Game.Tests
 			Assert.Equal(coins + 800, Player.Currency);
 			Assert.True(Player.InAppAdsRemoval);
 			CoinShop(Offers());
-			Assert.Equal(new[] { "4000", "9000", "400000", "600", "1000" }, OpenShop().Select(r => Show(r).Split('|')[0]));
+			Assert.Equal(new[] { "4000", "9000", "400000", "600", "1000" }, OpenShop().Select(r => RowText(r).Split('|')[0]));
 		}
 
 		[Fact]

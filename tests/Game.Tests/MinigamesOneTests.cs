@@ -68,7 +68,7 @@ namespace Game.Tests
 			Assert.Equal(clock, Addon(CurrentPlace).Time);
 			Engine.Run(0.1f);
 
-			// Tier 1 under 10 s: 10 coins and 30 fun, handed over swapped (SPEC S1, left as it is).
+			// Tier 1 under 10 s: 10 coins and 30 fun, handed over swapped, as BulbMinigame passes them.
 			Assert.Equal("WELL-DONE score 2 best 2 record, fun +10 coins +30", Outcome());
 		}
 

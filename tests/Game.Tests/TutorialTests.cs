@@ -21,7 +21,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A new player's game with the bubble prefab and the places to move to.</summary>
-		private static void Start()
+		private static void RegisterBubbleAndPlaces()
 		{
 			var bubble = Prefab("UI/Tutorial/Bubble");
 			bubble.AddComponent<tk2dUIItem>();
@@ -51,7 +51,7 @@ namespace Game.Tests
 		public void ANewPlayerWalksFromChoosingTheCreatureToItsHatch()
 		{
 			Launch();
-			Start();
+			RegisterBubbleAndPlaces();
 			var map = MapCard();
 			Node("ShopTips", null).AddComponent<TutorialBubbleEggShop>();
 			var calendar = Node("Calendar", null).AddComponent<Calendar>();
@@ -103,7 +103,7 @@ namespace Game.Tests
 		public void BubblesPopInShowOnlyAtTheirCounterAndATapAdvancesThatCounter()
 		{
 			Launch();
-			Start();
+			RegisterBubbleAndPlaces();
 			var main0 = Bubble(0);
 			var main1 = Bubble(1);
 			var hospital0 = Bubble(0, "hospital");
@@ -133,7 +133,7 @@ namespace Game.Tests
 		public void EachStepWriterMovesOnlyFromItsOwnStep()
 		{
 			Launch();
-			Start();
+			RegisterBubbleAndPlaces();
 			var map = MapCard();
 			var settings = SettingsCard();
 			var calendar = Node("Calendar", null).AddComponent<Calendar>();
@@ -162,7 +162,7 @@ namespace Game.Tests
 		public void TutorialObjectsFollowTheStepsAndTheEndIsForGood()
 		{
 			Launch();
-			Start();
+			RegisterBubbleAndPlaces();
 			var hud = Node("Hud", null);
 			Tut.objectsDisabledInTutorial.Add(hud);
 			var shown = Node("Shown", null);
@@ -181,7 +181,7 @@ namespace Game.Tests
 			Engine.Frame();
 			Assert.True(anim == null);
 			Relaunch();
-			Start();
+			RegisterBubbleAndPlaces();
 			hud = Node("Hud", null);
 			Tut.objectsDisabledInTutorial.Add(hud);
 			var bubble = Bubble(11);
@@ -196,20 +196,20 @@ namespace Game.Tests
 		public void OnlyCreatureZeroGreetsAndATapRemovesTheGreeting()
 		{
 			Launch();
-			Start();
-			var sprites = new TutorialBubble[2];
+			RegisterBubbleAndPlaces();
+			var greetings = new TutorialBubble[2];
 			for (int id = 0; id < 2; id++)
 			{
-				var sprite = Node("Creature" + id, null);
-				sprite.AddComponent<tk2dSprite>().spriteId = id;
-				sprite.AddComponent<TutorialBubbleCreatureSelect>();
+				var creature = Node("Creature" + id, null);
+				creature.AddComponent<tk2dSprite>().spriteId = id;
+				creature.AddComponent<TutorialBubbleCreatureSelect>();
 				Engine.Frame();
-				sprites[id] = sprite.transform.GetComponentsInChildren<TutorialBubble>().FirstOrDefault();
+				greetings[id] = creature.transform.GetComponentsInChildren<TutorialBubble>().FirstOrDefault();
 			}
-			Assert.NotNull(sprites[0]);
-			Assert.Null(sprites[1]);
-			Tap(sprites[0].gameObject);
-			Assert.True(sprites[0] == null);
+			Assert.NotNull(greetings[0]);
+			Assert.Null(greetings[1]);
+			Tap(greetings[0].gameObject);
+			Assert.True(greetings[0] == null);
 		}
 	}
 }

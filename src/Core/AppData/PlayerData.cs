@@ -118,14 +118,14 @@ namespace Game.Code.Core.AppData
             if (ApplicationData.IsTutorial)
             {
             }
-            var eggController = ContentHandler.Instance;
+            var contentHandler = ContentHandler.Instance;
 
             var eggData = data.GetField("EggData");
 
 
             if (eggData != null)
             {
-                if (eggController == null)
+                if (contentHandler == null)
                 {
                 }
 
@@ -479,14 +479,14 @@ namespace Game.Code.Core.AppData
 
             UIController.Instance.CloseCards();
 
-            tk2dSprite someSprite = (newDialogue.transform.FindChild("Sprite0").gameObject.GetComponent<tk2dSprite>());
+            tk2dSprite creatureSprite = (newDialogue.transform.FindChild("Sprite0").gameObject.GetComponent<tk2dSprite>());
             ParticleSystem particleSystem = (newDialogue.transform.FindChild("Particle System").gameObject.GetComponent<ParticleSystem>());
 
-            someSprite.gameObject.SetActive(true);
+            creatureSprite.gameObject.SetActive(true);
             // The creature takes the egg's hash before the egg is replaced in ResetEgg.
             creature.EggHash = CurrentEgg.hashCode;
-            someSprite.spriteId = creature.getId();
-            someSprite.ForceBuild();
+            creatureSprite.spriteId = creature.getId();
+            creatureSprite.ForceBuild();
 
             SoundManager.GetInstance().Play("Egg-Hatch");
             // The particles are removed after 3 seconds and the egg skin is hidden after 1. The
@@ -494,7 +494,7 @@ namespace Game.Code.Core.AppData
             StartCoroutine(DestroyObjectAfterDelay(3f, particleSystem.gameObject));
             StartCoroutine(DisableObjectAfterDelay(1, CurrentEgg.transform.FindChild("Skin").gameObject));
 
-            someSprite.GetComponent<tk2dUIItem>().OnClick += () =>
+            creatureSprite.GetComponent<tk2dUIItem>().OnClick += () =>
             {
                 if (ApplicationData.IsTutorial && Tutorial.Instance.CurrentState == 10)
                 {
@@ -509,22 +509,22 @@ namespace Game.Code.Core.AppData
             return true;
         }
 
-        IEnumerator DestroyObjectAfterDelay(float time, GameObject someoGameObject)
+        IEnumerator DestroyObjectAfterDelay(float time, GameObject target)
         {
             yield return new WaitForSeconds(time);
             // Unity objects destroyed meanwhile compare equal to null, so they are skipped.
-            if (someoGameObject != null)
+            if (target != null)
             {
-                Destroy(someoGameObject);
+                Destroy(target);
             }
         }
 
-        IEnumerator DisableObjectAfterDelay(float time, GameObject someoGameObject)
+        IEnumerator DisableObjectAfterDelay(float time, GameObject target)
         {
             yield return new WaitForSeconds(time);
-            if (someoGameObject != null)
+            if (target != null)
             {
-                someoGameObject.SetActive(false);
+                target.SetActive(false);
             }
         }
 

@@ -227,14 +227,14 @@ namespace Game.Code.Core.Content
         /// Copies the whole GameObject and returns its T. Non-egg copies go under _dataCache and
         /// egg copies stay at the scene root. Throws on null.
         /// </summary>
-        private T LoadCopy<T>(MonoBehaviour someBehaviour) where T : Component
+        private T LoadCopy<T>(MonoBehaviour template) where T : Component
         {
-            if (someBehaviour == null)
+            if (template == null)
             {
-                throw new ArgumentNullException("someBehaviour");
+                throw new ArgumentNullException("template");
             }
 
-            T copyComponent = ((GameObject)Instantiate(someBehaviour.gameObject)).GetComponent<T>();
+            T copyComponent = ((GameObject)Instantiate(template.gameObject)).GetComponent<T>();
 
             if (!(copyComponent is Egg))
                 copyComponent.transform.parent = _dataCache;

@@ -48,10 +48,10 @@ namespace Game.Code.Core.Content
                         break;
                     }
                 }
-                string x = name.Substring(firstindex, name.Length - firstindex);
+                string idText = name.Substring(firstindex, name.Length - firstindex);
 
                 _id = 0;
-                if (!int.TryParse(x, out _id))
+                if (!int.TryParse(idText, out _id))
                 {
                     Debug.LogError("Failed to parse ContentItem ID - make sure the name of GameObject is alright: \"" + name + "\"");
                 }

@@ -305,7 +305,7 @@ namespace Game.Code.Core.Content.Characters
 
 						// After a further 0.1 s, if the current place is a tank, it is shown dark again
 						// to match the restored sleep state.
-						var lCRcoroutineInstance = new CoroutineInstance(delegate {
+						var darkenTank = new CoroutineInstance(delegate {
 							if(MonoSingletonPersistent<ContentHandler>.Instance.CurrentPlace.type == Game.Code.Core.Content.Places.Place.PlaceType.Tank)
 							{
 								MonoSingletonPersistent<ContentHandler>.Instance.CurrentPlace.lightOn = false;
@@ -313,7 +313,7 @@ namespace Game.Code.Core.Content.Characters
 								MonoSingletonPersistent<ContentHandler>.Instance.CurrentPlace.transform.FindChild("light").gameObject.SetActive(true);
 							}
 						},0.1f);
-						lCRcoroutineInstance.Start();
+						darkenTank.Start();
 					}
 
 					// The app is open, so pending reminders are removed; they are scheduled again
@@ -499,16 +499,16 @@ namespace Game.Code.Core.Content.Characters
 					timeHealthWasZero += Time.deltaTime;
 				}
 
-				PositionForMyEgg egg = PositionForMyEgg.GetInstance();
+				PositionForMyEgg anchor = PositionForMyEgg.GetInstance();
 
-				if (egg != null)
+				if (anchor != null)
 				{
 					// Follow the scene anchor when one exists. Otherwise the egg is parked off
 					// screen at x = -500, and it is only moved there when it is not already in
 					// place.
-					transform.position = egg.transform.position;
-					transform.localScale = egg.transform.lossyScale;
-					transform.rotation = egg.transform.rotation;
+					transform.position = anchor.transform.position;
+					transform.localScale = anchor.transform.lossyScale;
+					transform.rotation = anchor.transform.rotation;
 
 				}
 				else
@@ -521,8 +521,8 @@ namespace Game.Code.Core.Content.Characters
 				// again on the next frame.
 				if (timeToHatch < timeLived && _creatureToHatch != -1 && !hatched && MonoSingletonPersistent<ContentHandler>.Instance.CurrentPlace.type != Game.Code.Core.Content.Places.Place.PlaceType.MainMenu)
 				{
-					GameObject gameObject = Prefabs.Load("Content/Characters/Creatures/Creature" + _creatureToHatch);
-					Creature creature = gameObject.GetComponent<Creature>();
+					GameObject creatureObject = Prefabs.Load("Content/Characters/Creatures/Creature" + _creatureToHatch);
+					Creature creature = creatureObject.GetComponent<Creature>();
 					hatched = PlayerData.GetInstance().HatchEggTo(creature);
 				}
 			}
@@ -820,11 +820,11 @@ namespace Game.Code.Core.Content.Characters
         {
             // Hours = (value - target) / rate. E.g. hunger 90 at 8/h, target 70: 20/8 = 2.5 h. A
             // zero, negative, infinite or NaN result fires now.
-            float timeTillZero = (propertyValue - targetValue) / propertyLossPerHour;
-            if (timeTillZero > 0 && !Single.IsInfinity(timeTillZero) && !Single.IsNaN(timeTillZero))
+            float hoursTillTarget = (propertyValue - targetValue) / propertyLossPerHour;
+            if (hoursTillTarget > 0 && !Single.IsInfinity(hoursTillTarget) && !Single.IsNaN(hoursTillTarget))
             {
                 
-                return DateTime.UtcNow.AddHours(timeTillZero);
+                return DateTime.UtcNow.AddHours(hoursTillTarget);
             }
             return DateTime.UtcNow;
         }
@@ -833,20 +833,20 @@ namespace Game.Code.Core.Content.Characters
         {
             DateTime targetTimeFun = GetTimeTillPropertyHitsVal(fun, FunLosePerHour * (IsSeeping ? 0.5f : 1), 0);
 			DateTime targetTimeHunger = GetTimeTillPropertyHitsVal(hunger, HungerLosePerHour * (IsSeeping ? 0.5f : 1), 0);
-			TimeSpan timeLeftAfterMultFunOHungerZeroCends;
+			TimeSpan timeTillFunOrHungerZero;
 			// Starts from whichever of fun or hunger reaches 0 first.
 			int comparisonOFClosestTarget = DateTime.Compare(targetTimeFun, targetTimeHunger);
 			if(comparisonOFClosestTarget < 0){
-				timeLeftAfterMultFunOHungerZeroCends = targetTimeFun - DateTime.UtcNow;
+				timeTillFunOrHungerZero = targetTimeFun - DateTime.UtcNow;
             }
 			else{
-				timeLeftAfterMultFunOHungerZeroCends = targetTimeHunger - DateTime.UtcNow;
+				timeTillFunOrHungerZero = targetTimeHunger - DateTime.UtcNow;
 			}
 
 			// Health is spread over the sum of fun and health rates, halved. E.g. health 100 with
 			// 12 + 6: 100/18/2 ≈ 2.8 h after that point.
-			float timeTillZero = (health) / (FunLosePerHour + HealthLosePerHour) / 2 * (1 - targetValue / 100);
-			return DateTime.UtcNow.AddHours(timeTillZero).Add(timeLeftAfterMultFunOHungerZeroCends);
+			float hoursTillTarget = (health) / (FunLosePerHour + HealthLosePerHour) / 2 * (1 - targetValue / 100);
+			return DateTime.UtcNow.AddHours(hoursTillTarget).Add(timeTillFunOrHungerZero);
         }
 
 

@@ -92,14 +92,14 @@ namespace Game.Code.Core.Content.Characters
         /// </summary>
         private static PatternItem[] GenPatterns(string name, int amount)
         {
-            PatternItem[] extras = new PatternItem[amount];
-            for (int i = 0; i < extras.Length; i++)
+            PatternItem[] patterns = new PatternItem[amount];
+            for (int i = 0; i < patterns.Length; i++)
             {
                 string path = "Content/ShopItems/Egg/Patterns/" + name + "" + i;
                 Prefabs.CreateComponentPrefab<PatternItem>(path);
-                extras[i] = Prefabs.LoadComponentFromPrefab<PatternItem>(path);
+                patterns[i] = Prefabs.LoadComponentFromPrefab<PatternItem>(path);
             }
-            return extras;
+            return patterns;
         }
 	}
 }

@@ -31,8 +31,8 @@ namespace Game.Code.Core.UI.Controlls
     public void OnMusicButtonClick()
     {
 
-      bool soundValue = SoundManager.GetInstance().musicEnabled;
-      SoundManager.GetInstance().musicEnabled = !soundValue;
+      bool musicValue = SoundManager.GetInstance().musicEnabled;
+      SoundManager.GetInstance().musicEnabled = !musicValue;
     }
 
     public void OnSoundButtonClick()

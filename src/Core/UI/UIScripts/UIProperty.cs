@@ -120,7 +120,7 @@ namespace Game.Code.Core.UI.UIScripts
         [UsedImplicitly]
         private void FixedUpdate()
         {
-            float _a = 0;
+            float targetValue = 0;
             if (propertyType == PropertyType.Currency)
             {
                 // While a shop or the creature dialogue is open, the coin display moves to z -50.
@@ -141,20 +141,20 @@ namespace Game.Code.Core.UI.UIScripts
             {
 
                 case PropertyType.Currency:
-                    _a = PlayerData.GetInstance().Currency;
-                    value = _a;
+                    targetValue = PlayerData.GetInstance().Currency;
+                    value = targetValue;
                     break;
                 case PropertyType.Fun:
-                    _a = PlayerData.GetInstance().CurrentEgg.fun;
-                    value = _a;
+                    targetValue = PlayerData.GetInstance().CurrentEgg.fun;
+                    value = targetValue;
                     break;
                 case PropertyType.Health:
-                    _a = PlayerData.GetInstance().CurrentEgg.health;
-                    value = _a;
+                    targetValue = PlayerData.GetInstance().CurrentEgg.health;
+                    value = targetValue;
                     break;
                 case PropertyType.Hunger:
-                    _a = PlayerData.GetInstance().CurrentEgg.hunger;
-                    value = _a;
+                    targetValue = PlayerData.GetInstance().CurrentEgg.hunger;
+                    value = targetValue;
                     break;
                 default:
                     break;
@@ -164,15 +164,15 @@ namespace Game.Code.Core.UI.UIScripts
             // gives 100 − 0.33 + (40 − 99.67)/10 ≈ 93.7.
             if ((int)_blendedValue != (int)_value) // pokud jsem snížil či zvedl o nějaký počet
             {
-                _blendedValue += ((_a > _blendedValue) ? 0.33f : -0.33f);
+                _blendedValue += ((targetValue > _blendedValue) ? 0.33f : -0.33f);
                 _blendedValue += (_value - _blendedValue) / 10;
                 if (_label != null)
                 {
                     // Above 99999 the label shows the target in thousands, without blending:
                     // 123456 reads "123K".
-                    if (_a > 99999)
+                    if (targetValue > 99999)
                     {
-                        _label.text = String.Empty + (int)(_a/1000) + "K";
+                        _label.text = String.Empty + (int)(targetValue/1000) + "K";
 
                     }
                     else

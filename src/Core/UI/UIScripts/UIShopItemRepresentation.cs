@@ -22,16 +22,16 @@ namespace Game.Code.Core.UI.UIScripts
         /// <summary>
         /// Nastavení zobrazené položky.
         /// </summary>
-        public void SetContent(ShopItem _o)
+        public void SetContent(ShopItem item)
         {
             Texture2D _texture = null;
             string _name = "null";
             string _price = "free";
-            // _o is already a ShopItem, so this check passes for any non-null argument. A null
+            // item is already a ShopItem, so this check passes for any non-null argument. A null
             // argument throws at GetType.
-            if (typeof (ShopItem).IsAssignableFrom(_o.GetType()))
+            if (typeof (ShopItem).IsAssignableFrom(item.GetType()))
             {
-                ShopItem _poItem = (ShopItem) _o;
+                ShopItem _poItem = item;
                 _texture = _poItem.representation;
                 _name = _poItem.ItemName;
                 // Example: a price of 50 reads "®50".

@@ -11,7 +11,7 @@ namespace Game.Code.Core.Content.Characters.Ext
     {
         private Vector3 anchor;
 
-        private Vector3 anchor_bonus;
+        private Vector3 startPosition;
         public float factor = 1;
         public float speed = 1;
         private Transform _tran;
@@ -23,14 +23,14 @@ namespace Game.Code.Core.Content.Characters.Ext
         void Start()
         {
             _tran = gameObject.transform;
-            anchor_bonus = gameObject.transform.localPosition;
+            startPosition = gameObject.transform.localPosition;
         }
 
         void LateUpdate()
         {
             if (Input.GetMouseButton(0))
             {
-                anchor = new Vector3(anchor_bonus.x, anchor_bonus.y, anchor_bonus.z);
+                anchor = new Vector3(startPosition.x, startPosition.y, startPosition.z);
                 Vector3 lookAt = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 randomLookAtPos = lookAt;
                 // Only x and y count. Normalizing keeps the offset length at factor at any
@@ -49,7 +49,7 @@ namespace Game.Code.Core.Content.Characters.Ext
                     randomLookAtPos = new Vector3(Random.Range(-2, 2), Random.Range(-2, 2), 0);
                 }
 
-                anchor = new Vector3(anchor_bonus.x, anchor_bonus.y, anchor_bonus.z);
+                anchor = new Vector3(startPosition.x, startPosition.y, startPosition.z);
                 Vector3 lookAt = randomLookAtPos;
                 Vector3 direction = Vector3.Normalize(new Vector3(lookAt.x - _tran.position.x, lookAt.y - _tran.position.y, 0));
                 Vector3 pos = new Vector3(anchor.x + direction.x * factor, anchor.y + direction.y * factor, anchor.z);

@@ -52,15 +52,15 @@ namespace Game.Code.Core.Content.Places.Album {
         /// Scrolls the slider to the creature with the given id and plays the hatch effect on it
         /// for 2 seconds.
         /// </summary>
-        internal void ZoomOn(int SelectedCreatureToHatch) {
-            foreach (var inco in Creatures) {
-                if ( inco.Creature.getId() == SelectedCreatureToHatch ) {
+        internal void ZoomOn(int creatureId) {
+            foreach (var albumCreature in Creatures) {
+                if ( albumCreature.Creature.getId() == creatureId ) {
                     // The slider x becomes the negative of the creature's x: a creature at x = 3
                     // puts the slider at -3.
-                    Slider.position = new Vector3 (-inco.transform.position.x, Slider.position.y, Slider.position.z);
+                    Slider.position = new Vector3 (-albumCreature.transform.position.x, Slider.position.y, Slider.position.z);
                     // The effect is reparented onto the creature and placed 0.1 in front of it on
                     // z.
-                    hatchEffect.transform.parent = inco.transform;
+                    hatchEffect.transform.parent = albumCreature.transform;
                     hatchEffect.transform.localPosition = new Vector3 (0, 0, -0.1f);
                     hatchEffect.gameObject.SetActive (true);
                     var ci = new CoroutineInstance (() => hatchEffect.gameObject.SetActive (false), 2);

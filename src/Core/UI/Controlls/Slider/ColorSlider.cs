@@ -80,10 +80,10 @@ namespace Game.Code.Core.UI.Controlls.Slider
 
           // The counter is copied so each click handler keeps its own index instead of the final
           // count.
-          int counter1 = counter;
+          int swatchIndex = counter;
           var spriteItem = spr.GetComponent<tk2dUIItem>();
           if (spriteItem != null)
-            spriteItem.OnClick += () => _selectedId = counter1;
+            spriteItem.OnClick += () => _selectedId = swatchIndex;
 
           counter++;
         }

@@ -64,7 +64,7 @@ namespace Game.Code.Core.UI.Controlls.Slider
       // Starts at the middle entry: both 5 values and 4 values select index 2.
       _selectedId = I.Count / 2;
 
-      foreach (var color in I)
+      foreach (var value in I)
       {
         var go = (GameObject) Instantiate(intInstance.gameObject);
         var spr = go.GetComponent<tk2dTextMesh>();
@@ -74,7 +74,7 @@ namespace Game.Code.Core.UI.Controlls.Slider
         // Same 0.25 spacing as ColorSlider, one step per label already placed.
         spr.transform.localPosition = (Vector3.zero) + new Vector3(((-I.Count / 2.0f + Labels.Count)) / 4.0f, 0, 0);
 
-        spr.text = "" + color;
+        spr.text = "" + value;
         spr.ForceBuild();
         Labels.Add(spr);
       }
@@ -86,11 +86,11 @@ namespace Game.Code.Core.UI.Controlls.Slider
     {
       if (_dragSlider.isSliding || _dragSlider.IsBtnActive)
       {
-        foreach (var tk2dTextMesh in this.Labels)
+        foreach (var label in this.Labels)
         {
-          if (Mathf.Abs(tk2dTextMesh.transform.position.x) < Mathf.Abs(SelectedIntLabel.transform.position.x))
+          if (Mathf.Abs(label.transform.position.x) < Mathf.Abs(SelectedIntLabel.transform.position.x))
           {
-            SelectedIntLabel = tk2dTextMesh;
+            SelectedIntLabel = label;
           }
         }
       }

@@ -41,10 +41,10 @@ namespace Game.Code.Core.UI.UIScripts.Dialogues
 
                     // Copy the counter so each handler keeps its own index. Capturing count itself
                     // would give every button the value count has after the loop.
-                    int counter1 = count;
+                    int buttonIndex = count;
                     button.OnClick += delegate
                                       {
-                                          dialogue.OnClick(counter1);
+                                          dialogue.OnClick(buttonIndex);
                                       };
 
                     button.transform.parent = dialogue.prefabButton.transform.parent;

@@ -252,8 +252,8 @@ namespace Game.Code.Core.UI.UIScripts.Dialogues
                 
                     // Reads PlayerData.SelectedCreature after SelectedCreatureToHatch was set, and
                     // strips "-NAME" from the name: "X-NAME" -> "Bought:Creature:X".
-                    var iEevent = new AnalyticsEvent("Bought:Creature:" + MonoSingleton<PlayerData>.GetInstance().SelectedCreature.ItemName.Replace("-NAME", string.Empty));
-                    GaldaLin.Analytics.AGAnalytics.Asset.PushEvent(iEevent);
+                    var creatureEvent = new AnalyticsEvent("Bought:Creature:" + MonoSingleton<PlayerData>.GetInstance().SelectedCreature.ItemName.Replace("-NAME", string.Empty));
+                    GaldaLin.Analytics.AGAnalytics.Asset.PushEvent(creatureEvent);
 
 
                     // Outside the EggShop, the randomize step waits for the transition's callback,

@@ -24,17 +24,17 @@ namespace Game.Code.Core.UI.UIScripts.Shop
             // Activated before the labels are filled.
             gameObject.SetActive(true);
 
-            AppendText(NameLabel, _egg.ItemName);
+            SetText(NameLabel, _egg.ItemName);
             // Uses formatTime, so hatch time reads as days, hours and minutes.
-            AppendText(HatchLabel, HatchPanel.formatTime(_egg.timeToHatch));
-            AppendText(DifficultyLabel, _egg.difficulty);
-            AppendText(DescriptionLabel, _egg.description);
+            SetText(HatchLabel, HatchPanel.formatTime(_egg.timeToHatch));
+            SetText(DifficultyLabel, _egg.difficulty);
+            SetText(DescriptionLabel, _egg.description);
         }
 
         /// <summary>
         /// Replaces the label's text and rebuilds its mesh immediately.
         /// </summary>
-        void AppendText(tk2dTextMesh mesh, string text)
+        void SetText(tk2dTextMesh mesh, string text)
         {
             mesh.text = text;
             mesh.ForceBuild();

@@ -154,8 +154,8 @@ namespace Game.Code.Core.UI.UIScripts.Shop
                 int cnt2 = 0;
                 foreach (var s in spriteSlider.spriteList)
                 {
-                    var sprt = items[cnt2];
-                    if (sprt.price > 0 && sprt.unlocked == false)
+                    var item = items[cnt2];
+                    if (item.price > 0 && item.unlocked == false)
                     {
                         var effect = Prefabs.Load("UI/Effects/ContentItemBlock");
                         effect.transform.parent = s.transform;

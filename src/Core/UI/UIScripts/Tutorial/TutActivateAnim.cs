@@ -29,40 +29,40 @@ namespace Game.Code.Core.UI.UIScripts.Tutorial
                 return;
             }
 
-            // Checking stops at the first mismatch. An empty list leaves showBubble false, so
+            // Checking stops at the first mismatch. An empty list leaves requirementsMet false, so
             // nothing is shown.
-            bool showBubble = false;
+            bool requirementsMet = false;
             foreach (Requirement requirement in Requirements)
             {
                 if (requirement.hospital)
                 {
                     if (AppData.Tutorial.Instance.HospitalState == requirement.state)
-                        showBubble = true;
+                        requirementsMet = true;
                     else
-                        showBubble = false;
+                        requirementsMet = false;
                 }
                 else if (requirement.restaurant)
                 {
                     if (AppData.Tutorial.Instance.RestaurantState == requirement.state)
-                        showBubble = true;
+                        requirementsMet = true;
                     else
-                        showBubble = false;
+                        requirementsMet = false;
                 }
                 else if (requirement.playground)
                 {
                     if (AppData.Tutorial.Instance.PlaygroundState == requirement.state)
-                        showBubble = true;
+                        requirementsMet = true;
                     else
-                        showBubble = false;
+                        requirementsMet = false;
                 }
                 else
                 {
                     if (AppData.Tutorial.Instance.CurrentState == requirement.state)
-                        showBubble = true;
+                        requirementsMet = true;
                     else
-                        showBubble = false;
+                        requirementsMet = false;
                 }
-                if (!showBubble)
+                if (!requirementsMet)
                     break;
             }
             // When animObject is set, it is used and animation is ignored.
@@ -70,15 +70,15 @@ namespace Game.Code.Core.UI.UIScripts.Tutorial
             {
                 if (animation != null)
                 {
-                    animation.gameObject.SetActive(showBubble);
-                    if (showBubble)
+                    animation.gameObject.SetActive(requirementsMet);
+                    if (requirementsMet)
                         animation.Play();
                     else
                         animation.Stop();
                 }
             }
             else
-                animObject.SetActive(showBubble);
+                animObject.SetActive(requirementsMet);
         }
     }
 

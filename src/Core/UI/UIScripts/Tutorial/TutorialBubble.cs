@@ -199,9 +199,9 @@ namespace Game.Code.Core.UI.UIScripts.Tutorial
             get { return _state; }
         }
 
-        internal void setWidth(int p)
+        internal void setWidth(int width)
         {
-            _textMesh.wordWrapWidth = p;
+            _textMesh.wordWrapWidth = width;
             _textMesh.ForceBuild();
         }
     }

@@ -8,14 +8,14 @@ namespace Game.Code.Core.Content.Places.Games.EggCatching
         public EggCatchingMinigame minigame;
         
         
-        private bool _catched = false;
+        private bool _hasLanded = false;
         
         void OnCollisionEnter(Collision collision)
         {
             // Only the first collision counts. Later contacts, such as the egg settling in the
             // basket, change nothing.
-            if(_catched == false){
-                _catched = true;
+            if(_hasLanded == false){
+                _hasLanded = true;
                 if(collision.collider == minigame.basket){
                     minigame.ReportCaughtEgg();
                     rigidbody.detectCollisions = false;

@@ -119,25 +119,25 @@ namespace Game.Code.Core.Content.Places.Games.FlappyEgg
         /// <summary>
         /// The result waits one second after the crash. Coins and fun both equal the score.
         /// </summary>
-        private IEnumerator Finish(int someScore)
+        private IEnumerator Finish(int finalScore)
         {
             yield return new WaitForSeconds(1);
 
-            int coinReward = someScore;
-            int funReward = someScore;
+            int coinReward = finalScore;
+            int funReward = finalScore;
             bool record = false;
                 
-            if(someScore > HighScore){
-                HighScore = (someScore);
+            if(finalScore > HighScore){
+                HighScore = (finalScore);
                 record = true;
             }
                 
             
             
-            AnalyticsEvent _event = new AnalyticsEvent("Games:Flappy:Score", someScore);
+            AnalyticsEvent _event = new AnalyticsEvent("Games:Flappy:Score", finalScore);
             AGAnalytics.Asset.PushEvent(_event);
             
-            _dialogue = Dialogue.NotifyPlayerWonMinigame(funReward, coinReward, someScore, HighScore, record, true);
+            _dialogue = Dialogue.NotifyPlayerWonMinigame(funReward, coinReward, finalScore, HighScore, record, true);
         }
         
         

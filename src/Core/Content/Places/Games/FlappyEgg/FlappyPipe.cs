@@ -37,7 +37,7 @@ namespace Game.Code.Core.Content.Places.Games.FlappyEgg
                 sprite.ForceBuild();
             }
             
-            bool isItalic = this.gameObject.name.Contains("Top");
+            bool isTopPipe = this.gameObject.name.Contains("Top");
             bool rightSide = false;
             float thornHeight = 0;
             if(thorn != null){
@@ -51,7 +51,7 @@ namespace Game.Code.Core.Content.Places.Games.FlappyEgg
                     clone.transform.localPosition = new Vector3((rightSide)? Random.Range(-0.09f, -0.07f) : Random.Range(0.07f, 0.09f), thornHeight, -2f);
                     // A thorn is flipped when its x is positive. On pipes whose name contains
                     // "Top", the sign is reversed first.
-                    clone.transform.localScale = (clone.transform.localPosition.x * ((isItalic)? -1 : 1) > 0)? new Vector3(-1,1,1) : new Vector3(1,1,1);
+                    clone.transform.localScale = (clone.transform.localPosition.x * ((isTopPipe)? -1 : 1) > 0)? new Vector3(-1,1,1) : new Vector3(1,1,1);
                     clone.transform.rotation = Quaternion.identity;
                     // The tilt range narrows as thorns climb: ±15° at y 0 and about ±8.7° at y
                     // 0.63.

@@ -64,13 +64,13 @@ namespace Game.Code.Core.Content.Places.Games.Lights
                 rot = 0;
             for(int i = 0; i< 6; i++){
                 // Wire i moves to (i + rot) mod 6. For example, with rot 2, wire 5 lands on 1.
-                int neightPtr = i+rot;
-                if(neightPtr > 5)
-                    neightPtr -= 6;
+                int rotatedSlot = i+rot;
+                if(rotatedSlot > 5)
+                    rotatedSlot -= 6;
                 if(wires[i]){
-                    transformedWires[neightPtr] = true;
+                    transformedWires[rotatedSlot] = true;
                 }else{
-                    transformedWires[neightPtr] = false;
+                    transformedWires[rotatedSlot] = false;
                 }
                 
             }

@@ -37,7 +37,7 @@ namespace Game.Code.Core.Content.Places.Games.Lights
         private List<GameObject> MAP;
 
         private int amountOfBulbsWithPossibility=0;
-        private bool audioPlayed=false;
+        private bool _countdownStarted=false;
 
         private Code.Core.UI.UIScripts.Dialogue _finishDialogue;
         private bool _rewarded;
@@ -86,14 +86,14 @@ namespace Game.Code.Core.Content.Places.Games.Lights
 
                 // The tier is difficulty - 2, so difficulty 3 is tier 1. Tiers outside 1..4 keep
                 // rewards of 1 and 1.
-                int i = difficulty - 2;
+                int tier = difficulty - 2;
                 int funRewards = 1, coinRewards = 1;
 
                 // Subtracting 1.25 removes the wait between solving and this block. The result is
                 // truncated to whole seconds.
                 int timeTaken = (int)(Time.realtimeSinceStartup - _startTime - 1.25f);
 
-                if (i == 1)
+                if (tier == 1)
                 {
                     coinRewards = 10;
                     if (timeTaken < 10)
@@ -110,7 +110,7 @@ namespace Game.Code.Core.Content.Places.Games.Lights
                     }
                 }
 
-                if (i == 2)
+                if (tier == 2)
                 {
                     coinRewards = 15;
                     if (timeTaken < 20)
@@ -127,7 +127,7 @@ namespace Game.Code.Core.Content.Places.Games.Lights
                     }
                 }
 
-                if (i == 3)
+                if (tier == 3)
                 {
                     coinRewards = 20;
                     if (timeTaken < 20)
@@ -144,7 +144,7 @@ namespace Game.Code.Core.Content.Places.Games.Lights
                     }
                 }
 
-                if (i == 4)
+                if (tier == 4)
                 {
                     coinRewards = 25;
                     if (timeTaken < 60)
@@ -171,7 +171,7 @@ namespace Game.Code.Core.Content.Places.Games.Lights
                 }
 
                 // The event name carries the tier, for example "Games:Lights:1:Score".
-                AnalyticsEvent _event = new AnalyticsEvent("Games:Lights:" + i + ":Score", timeTaken);
+                AnalyticsEvent _event = new AnalyticsEvent("Games:Lights:" + tier + ":Score", timeTaken);
                 AGAnalytics.Asset.PushEvent(_event);
 
                 _finishDialogue = Code.Core.UI.UIScripts.Dialogue.NotifyPlayerWonMinigame(coinRewards, funRewards, timeTaken, HighScore, record);
@@ -182,9 +182,9 @@ namespace Game.Code.Core.Content.Places.Games.Lights
             // stops advancing while the board is solved.
             if (CheckForFinish())
             {
-                if (audioPlayed == false)
+                if (_countdownStarted == false)
                 {
-                    audioPlayed = true;
+                    _countdownStarted = true;
                     _unlockDelay = 1.25f;
                 }
             }

@@ -92,13 +92,13 @@ namespace Game.Code.Core.Content.Places.Games.Puzzle
                     {
                         // Difficulties 3 to 7 map to tiers 1 to 5. Any other difficulty keeps 1
                         // coin and 1 exp.
-                        int multiplier = difficulty - 2;
+                        int tier = difficulty - 2;
                         // Whole seconds since the start, with both values truncated first. For
                         // example, 95.9 and 10.2 give 95 - 10 = 85.
                         int score = (int)Time.realtimeSinceStartup - (int)_startTime;
                         int coins = 1;
                         int exp = 1;
-                        if (multiplier == 1)
+                        if (tier == 1)
                         {
                             exp = 20;
                             if (score < 30)
@@ -108,7 +108,7 @@ namespace Game.Code.Core.Content.Places.Games.Puzzle
                             else
                                 coins = 10;
                         }
-                        if (multiplier == 2)
+                        if (tier == 2)
                         {
                             exp = 20;
                             // Example: tier 2 finished in 85 s falls under 90 and pays 20 coins.
@@ -119,7 +119,7 @@ namespace Game.Code.Core.Content.Places.Games.Puzzle
                             else
                                 coins = 10;
                         }
-                        if (multiplier == 3)
+                        if (tier == 3)
                         {
                             exp = 25;
                             if (score < 70)
@@ -129,7 +129,7 @@ namespace Game.Code.Core.Content.Places.Games.Puzzle
                             else
                                 coins = 10;
                         }
-                        if (multiplier == 4)
+                        if (tier == 4)
                         {
                             exp = 25;
                             if (score < 120)
@@ -139,7 +139,7 @@ namespace Game.Code.Core.Content.Places.Games.Puzzle
                             else
                                 coins = 15;
                         }
-                        if (multiplier == 5)
+                        if (tier == 5)
                         {
                             exp = 30;
                             if (score < 120)
@@ -157,7 +157,7 @@ namespace Game.Code.Core.Content.Places.Games.Puzzle
                             isBest = true;
                         }
 
-                        AnalyticsEvent evnt = new AnalyticsEvent("Games:Puzzle:" + multiplier + ":Score", score);
+                        AnalyticsEvent evnt = new AnalyticsEvent("Games:Puzzle:" + tier + ":Score", score);
                         AutoSerializedAsset<AGAnalytics>.Asset.PushEvent(evnt);
 
                         _finishDialogue = Dialogue.NotifyPlayerWonMinigame(exp, coins, score, HighScore, isBest);

@@ -175,7 +175,7 @@ namespace Game.Code.Core.Content.Places.Games.Puzzle
             float offset = step * 1.555f;
             // Both branches set the same mask scale and offset; only _texMult differs, alternating
             // between neighbouring pieces.
-            if (Odd())
+            if (IsEven())
             {
                 gameObject.renderer.materials[0].SetTextureScale("_MaskTex", new Vector2(offset, offset));
                 gameObject.renderer.materials[0].SetTextureOffset("_MaskTex", new Vector2(x * step, y * step));
@@ -221,7 +221,7 @@ namespace Game.Code.Core.Content.Places.Games.Puzzle
             float posZ = transform.localPosition.z + fixedZ - 3;
             randomizedPosition = new Vector3(posX, posY, posZ);
         }
-        public bool Odd()
+        public bool IsEven()
         {
             return (x + y) % 2 == 0;
         }

@@ -129,13 +129,13 @@ namespace Game.Code.Core.Content.Places.Games.Rats
 
 		private void ShowRandomRat ()
 		{
-			Rat rat3 = rats [UnityEngine.Random.Range (0, rats.Count)];
+			Rat rat = rats [UnityEngine.Random.Range (0, rats.Count)];
 			// A pick that repeats the last rat or hits a visible one does nothing; Update tries
 			// again next frame.
-			if (_lastShowedRat != rat3 && !rat3.IsVisible)
+			if (_lastShowedRat != rat && !rat.IsVisible)
 			{
-				_lastShowedRat = rat3;
-				rat3.IsVisible = true;
+				_lastShowedRat = rat;
+				rat.IsVisible = true;
 			}
 			_started = true;
 

@@ -18,9 +18,9 @@ namespace Game.Code.Core.Content.Places.Games.Rats
 		void Update () {
 			// The y phase lags x by yoff. Scale is 1 - 5y, so with y within ±0.055 it runs from
 			// 0.725 to 1.275.
-			Vector3 positionChange = new Vector3(Mathf.Sin(Time.time + timeOffset) * x,Mathf.Sin(Time.time + yoff + timeOffset)*y ,transform.localPosition.z);
-			transform.localScale = Vector3.one*Mathf.Abs(1-positionChange.y*5);
-			transform.localPosition = positionChange;
+			Vector3 newPosition = new Vector3(Mathf.Sin(Time.time + timeOffset) * x,Mathf.Sin(Time.time + yoff + timeOffset)*y ,transform.localPosition.z);
+			transform.localScale = Vector3.one*Mathf.Abs(1-newPosition.y*5);
+			transform.localPosition = newPosition;
 		}
 	}
 }

@@ -69,7 +69,7 @@ namespace Game.Code.Core.Content.Places.Games.SadEgg
 					AnalyticsEvent evt = new AnalyticsEvent("Games:FindSad:Score", score);
 					AGAnalytics.Asset.PushEvent(evt);
 
-					Dialogue naborPoruku = Dialogue.NotifyPlayerWonMinigame(score, score, score, HighScore, newHighScore, true);
+					Dialogue.NotifyPlayerWonMinigame(score, score, score, HighScore, newHighScore, true);
                     _started = false;
 				}
 			}

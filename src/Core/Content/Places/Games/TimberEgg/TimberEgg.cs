@@ -218,7 +218,7 @@ namespace Game.Code.Core.Content.Places.Games.TimberEgg
 			Dialogue.NotifyPlayerWonMinigame (experience, coins, score, HighScore, newHighScore, true);
 		}
 
-		private IEnumerator ResetMyAxe (float Time)
+		private IEnumerator ResetMyAxe (float delay)
 		{
 			// The lowest layer is unparented so it slides 1 unit away from the egg's side instead
 			// of moving with the tree. The null checks cover a callback that fires after Destroy.
@@ -246,7 +246,7 @@ namespace Game.Code.Core.Content.Places.Games.TimberEgg
 				}).Start ();
 			}
 
-			yield return new WaitForSeconds (Time);
+			yield return new WaitForSeconds (delay);
 			Axe.SetSprite ("axe1");
 
 			// The new top layer is added before the bottom one is destroyed.
