@@ -142,8 +142,7 @@ namespace Example
 			var prefabEgg = egg.GetComponent<Egg>();
 			prefabEgg._hunger = prefabEgg._fun = prefabEgg._health = 100;
 
-			var block = Prefab("UI/Effects/ContentItemBlock");
-			block.AddComponent<tk2dSprite>();
+			Prefab("UI/Effects/ContentItemBlock").AddComponent<tk2dSprite>();
 			BuildDialogue("AskPlayer", true);
 			BuildDialogue("Notify", false);
 			// The shop items a save names by asset: the restaurant's and the hospital's.

@@ -24,8 +24,7 @@ namespace Game.Code.Core.AppData {
             // Seconds since a fixed epoch, as a float, so sub-second detail is lost at this
             // magnitude.
             TimeSpan t = DateTime.UtcNow - new DateTime(2014, 1, 1);
-            float newTime =  (float) t.TotalSeconds;
-            return newTime;
+            return (float) t.TotalSeconds;
         }
 
         /// <summary>

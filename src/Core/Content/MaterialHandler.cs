@@ -14,8 +14,7 @@ namespace Game.Code.Core.Content
         {
             get
             {
-                var material = new Material(defaultShader);
-                return material;
+                return new Material(defaultShader);
             }
         }
 

@@ -835,8 +835,7 @@ namespace Game.Code.Core.Content.Characters
 			DateTime targetTimeHunger = GetTimeTillPropertyHitsVal(hunger, HungerLosePerHour * (IsSeeping ? 0.5f : 1), 0);
 			TimeSpan timeTillFunOrHungerZero;
 			// Starts from whichever of fun or hunger reaches 0 first.
-			int comparisonOFClosestTarget = DateTime.Compare(targetTimeFun, targetTimeHunger);
-			if(comparisonOFClosestTarget < 0){
+			if(DateTime.Compare(targetTimeFun, targetTimeHunger) < 0){
 				timeTillFunOrHungerZero = targetTimeFun - DateTime.UtcNow;
             }
 			else{

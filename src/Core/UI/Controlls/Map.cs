@@ -49,7 +49,7 @@ namespace Game.Code.Core.UI.Controlls
 
       // Set every frame so the map follows the aspect ratio. At 16:9 with Ratio 1, x = 0.8275 ×
       // 1.778 ≈ 1.471.
-      map.localPosition = new Vector3(.8274846f * ((float)Screen.width / (float)Screen.height) * Ratio, map.localPosition.y, map.localPosition.z);
+      map.localPosition = new Vector3(.8274846f * ((float)Screen.width / Screen.height) * Ratio, map.localPosition.y, map.localPosition.z);
     }
   }
 }

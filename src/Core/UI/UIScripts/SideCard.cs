@@ -37,7 +37,7 @@ namespace Game.Code.Core.UI.UIScripts
 				if (cardType == UITypes.MapView)
 				{
 					return -Vector2.Distance( Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)) + 
-				                     new Vector3(_width*(float)Screen.width/Screen.height, 0, 0), 
+				                     new Vector3(_width*Screen.width/Screen.height, 0, 0), 
 					                    Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)));
 				}
 				return -Vector2.Distance( Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)) + 

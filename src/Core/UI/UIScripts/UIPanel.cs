@@ -30,7 +30,7 @@ namespace Game.Code.Core.UI.UIScripts
                 transform.position = new Vector3(transform.position.x, pos.y, transform.position.z);
                 // Example: a 1080x1920 screen gives a scale of 0.5625 × _screenRatioMult.
                 if (needsToRescale)
-                    transform.localScale = Vector3.one * ((float)Screen.width / (float)Screen.height) * _screenRatioMult;
+                    transform.localScale = Vector3.one * ((float)Screen.width / Screen.height) * _screenRatioMult;
             }
         
             // This shrinks y in steps of 0.01 until it is 1.28 or less, for at most 1000 steps.

@@ -63,8 +63,7 @@ namespace Game.Code.Core.Content.Places.Album {
                     hatchEffect.transform.parent = albumCreature.transform;
                     hatchEffect.transform.localPosition = new Vector3 (0, 0, -0.1f);
                     hatchEffect.gameObject.SetActive (true);
-                    var ci = new CoroutineInstance (() => hatchEffect.gameObject.SetActive (false), 2);
-                    ci.Start ();
+                    new CoroutineInstance (() => hatchEffect.gameObject.SetActive (false), 2).Start ();
                 }
             }
         }

@@ -156,8 +156,7 @@ namespace Game.Code.Core.Content.Places.Games
 
         protected void LoadPlayground()
         {
-            Playground play = ContentHandler.Instance.LoadPlace("Playground").GetComponent<Playground>();
-            play.OpenGames();
+            ContentHandler.Instance.LoadPlace("Playground").GetComponent<Playground>().OpenGames();
         }
         #endregion
         public static Minigame lastActivatedMinigame

@@ -16,9 +16,7 @@ namespace Game.Code.Core.UI.Controlls.Slider
 
       // Volume is the handle's absolute local x times Ratio, so both sides of 0 give the same
       // value. For example, x = -0.4 with Ratio 2 gives 0.8.
-      var movement = Mathf.Abs(this.SlidingItem.transform.localPosition.x * Ratio);
-
-      currentValue = movement;
+      currentValue = Mathf.Abs(this.SlidingItem.transform.localPosition.x * Ratio);
 
       SoundManager.GetInstance().SetVolume(Tag, currentValue);
     }

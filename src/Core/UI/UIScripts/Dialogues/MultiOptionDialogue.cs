@@ -60,7 +60,7 @@ namespace Game.Code.Core.UI.UIScripts.Dialogues
                         // fac runs from 0 to just under 1, so later buttons shift up to a third
                         // toward red. With 3 items the second button gets red +0.111 and green
                         // -0.111.
-                        float fac = ((float) (count))/(float) items.Count();
+                        float fac = (float) count/items.Count();
 
                         background.color = new Color(background.color.r + fac/3f, background.color.g - (fac/3), background.color.b);
 
@@ -94,7 +94,7 @@ namespace Game.Code.Core.UI.UIScripts.Dialogues
             var item = Items[buttonIndex];
             if (item is Minigame)
             {
-                (item as Minigame).OnAction();
+                item.OnAction();
             }
 
 

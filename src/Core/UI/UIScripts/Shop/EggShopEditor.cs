@@ -136,7 +136,7 @@ namespace Game.Code.Core.UI.UIScripts.Shop
                 int cnt = 0;
                 foreach (var o in lst)
                 {
-                    refs[(o as ShopItem).getId()] = cnt++;
+                    refs[o.getId()] = cnt++;
                 }
                 spriteSlider.Load(refs);
                 spriteSlider._selectedId = originalId;

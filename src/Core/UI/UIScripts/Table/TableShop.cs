@@ -81,10 +81,9 @@ namespace Game.Code.Core.UI.UIScripts.Table
 				// Placed just under the ad at viewport y 1 - ad height. The root is stretched by
 				// the aspect and text is shrunk by its inverse: 0.75 gives root x 0.75 and text x
 				// 1.333.
-				Vector3 newPos =
+				transform.position =
 					MonoSingletonPersistent<GameController>.GetInstance().UiCamera.ViewportToWorldPoint(new Vector3(0,
 						1 - _ad.size.y, transform.position.z));
-				transform.position = newPos;
 				
 				transform.localScale = new Vector3(1f * ((float)Screen.width / Screen.height) * _screenRatioMult, 1, 1);
 				

@@ -121,8 +121,7 @@ namespace Game.Code.Core.UI.UIScripts.Table
             _baseColor = _slicedSprite.color;
             _targetColor = _baseColor;
             _color = _targetColor;
-            var uiitem = GetComponent<tk2dUIItem>();
-            uiitem.sendMessageTarget = gameObject;
+            GetComponent<tk2dUIItem>().sendMessageTarget = gameObject;
 
             // Missing labels are built at runtime with the global font at half scale. A z of -0.01
             // puts them just in front of the tile, and the copied layer keeps them on the same

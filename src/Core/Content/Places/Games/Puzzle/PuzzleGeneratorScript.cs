@@ -55,7 +55,7 @@ namespace Game.Code.Core.Content.Places.Games.Puzzle
                     obj.transform.localPosition = new Vector3(a, b, -1);
                     // Gives each piece a distinct z in row-major order. For example, a=2, b=1 on
                     // width 5 gives -0.007.
-                    puzz.fixedZ = -0.001f * ((float)a + ((float)b * width));
+                    puzz.fixedZ = -0.001f * (a + b * width);
                     puzz.x = a;
                     puzz.y = b;
                     puzz.Setup(texture);

@@ -57,8 +57,7 @@ namespace Game.Code.Core.Content.Places.Games.Puzzle
         private void CreateMesh()
         {
             mesh = new Mesh();
-            MeshFilter filter = GetComponent<MeshFilter>();
-            filter.mesh = mesh;
+            GetComponent<MeshFilter>().mesh = mesh;
 
 
             // A quad centered on the object, width by height.

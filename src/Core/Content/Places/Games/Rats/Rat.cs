@@ -86,8 +86,7 @@ namespace Game.Code.Core.Content.Places.Games.Rats
 		{
 			for (int i = 0;i < transform.childCount; i++)
 			{
-				Transform tr = transform.GetChild (i);
-				tr.gameObject.SetActive (enable);
+				transform.GetChild (i).gameObject.SetActive (enable);
 			}
 		}
 

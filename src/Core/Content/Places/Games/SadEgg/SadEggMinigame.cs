@@ -128,7 +128,7 @@ namespace Game.Code.Core.Content.Places.Games.SadEgg
 					newCard.transform.parent = _cardPrefab.transform.parent;
 					// With width 2 and height 1, x is -1 or 0 and y is -0.5, each divided by
 					// 2.675; the scale is 1 / 1.1875, about 0.84.
-					newCard.transform.localPosition = new Vector3 (xx - width / 2f, yy - height / 2f, 0) / (2.3f + ((float)width + height) / 8f);
+					newCard.transform.localPosition = new Vector3 (xx - width / 2f, yy - height / 2f, 0) / (2.3f + (width + height) / 8f);
 					newCard.transform.localScale = Vector3.one / (1 + (width + height) / 16f);
 					newCard.minigame = this;
 					newCard.gameObject.SetActive (true);

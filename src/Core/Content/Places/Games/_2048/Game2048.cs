@@ -55,8 +55,7 @@ namespace Game.Code.Core.Content.Places.Games._2048 {
                                    return;
                                }
 
-                               var diff = (Input.mousePosition - lastTouchPos);
-                               OnDiff (diff);
+                               OnDiff (Input.mousePosition - lastTouchPos);
                            };
         }
 

@@ -63,12 +63,11 @@ namespace Game.Code.Core.Content.Places.Games._2048 {
         public void Move(int x, int y) {
             // Cell centres sit at (x - 1.5) * Step: x = 0 gives -0.572 and x = 3 gives 0.572.
             var vec = new Vector3 ((x - 1.5f) * Game2048.Step, (y - 1.5f) * Game2048.Step, transform.localPosition.z);
-            var c2  = Ease.Instance.Vector3 (transform.localPosition, vec, 0.3f, EaseType.InOut, vector3 => {
+            Ease.Instance.Vector3 (transform.localPosition, vec, 0.3f, EaseType.InOut, vector3 => {
                 if (this != null) {
                     transform.localPosition = vector3;
                 }
-            }, () => { }, false);
-            c2.Start();
+            }, () => { }, false).Start();
         }
     }
 }
