@@ -17,7 +17,7 @@ public class TutorialBubbleEggShop : MonoBehaviour {
     {
         // A bubble is created in the egg shop at tutorial state 1 if none exists, and is recreated
         // if it was destroyed.
-        if (Tutorial.Instance.CurrentState == 1 && _bubble0 == null && Game.Code.Core.Content.ContentHandler.Instance.CurrentPlace.type == Place.PlaceType.EggShop)
+        if (Tutorial.Instance.CurrentState == TutorialState.AccessShop && _bubble0 == null && Game.Code.Core.Content.ContentHandler.Instance.CurrentPlace.type == Place.PlaceType.EggShop)
         {
             _bubble0 = TutorialBubble.CreateBubble("Takhle vypadám jako vajíčko. Můj vzhled můžeš tady v obchodě kdykoliv během mého vývoje nastavit podle libosti pomocí voleb v horní části obrazovky.", transform, new Vector3(-0.05f, 0.2f, -10f));
             _bubble0.setWidth(700);

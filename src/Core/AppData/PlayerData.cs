@@ -498,7 +498,7 @@ namespace Game.Code.Core.AppData
             {
                 if (ApplicationData.IsTutorial && Tutorial.Instance.CurrentState == 10)
                 {
-                    Tutorial.Instance.CurrentState = 11;
+                    Tutorial.Instance.CurrentState = Tutorial.TutorialPhase.Finished;
                 }
                 StartCoroutine(DestroyObjectAfterDelay(0f, newDialogue));
                 // Tapping the creature closes the dialogue at once and starts the 5-second reset.

@@ -71,7 +71,7 @@ namespace Game.Code.Core.AppData
 
 				// Reaching 11 clears the tutorial flag, so Awake disables this component on the
 				// next load.
-				if (_currentState == 11) {
+				if (_currentState == TutorialPhase.Finished) {
 					ApplicationData.IsTutorial = false;
 				}
 
@@ -103,7 +103,7 @@ namespace Game.Code.Core.AppData
 		}
 
 		public bool InProgress {
-			get { return _playgroundState == 2 && _restaurantState == 4 && _hospitalState == 4 && CurrentState <= 11;  }
+			get { return _playgroundState == 2 && _restaurantState == 4 && _hospitalState == 4 && CurrentState <= TutorialPhase.Finished;  }
 		}
 
 		public int RestaurantState {

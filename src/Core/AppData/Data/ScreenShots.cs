@@ -30,7 +30,7 @@ namespace Game.Code.Core.AppData.Data
         /// </summary>
         public void TakeScreenShotAndSave(string screenName, int width, int height)
         {
-            flash.color = new Color(1, 1, 1, 1);
+            flash.color = Color.white;
             StartCoroutine(TakeScreenShotAndSave(screenName, width, height, 2f));
         }
         IEnumerator TakeScreenShotAndSave(string screenName, int width, int height, float time)

@@ -345,11 +345,11 @@ namespace Game.Code.Core.Content.Characters
 			{
                 // Hunger = _hunger - floor(rate × hours lived) + floor(rate × hours slept × 0.5).
                 // E.g. 8/h, 10 h lived, 4 h slept, _hunger 100: 100 - 80 + 16 = 36.
-                float HungerStat = _hunger - (int)(HungerLosePerHour * timeLived / 60f / 60f) + (int)(HungerLosePerHour * timeSlept / 60f / 60f * 0.5f);
+                float HungerStat = _hunger - (int)(HungerLosePerHour * timeLived / 60f / 60f) + (int)(HungerLosePerHour * timeSlept / 60f / 60f * SLEEP_RATIO);
                 // Below 0, one step per read moves the deficit from _hunger into _negativeScore,
                 // which lowers health by 1 per 6 points. A value between -10 and 0 is left as it
                 // is.
-                if (_hunger - (int)(HungerLosePerHour * timeLived / 60f / 60f) + (int)(HungerLosePerHour * timeSlept / 60f / 60f * 0.5f) < 0)
+                if (_hunger - (int)(HungerLosePerHour * timeLived / 60f / 60f) + (int)(HungerLosePerHour * timeSlept / 60f / 60f * SLEEP_RATIO) < 0)
                 {
                     if (HungerStat < -100000)
                     {
@@ -379,12 +379,12 @@ namespace Game.Code.Core.Content.Characters
                 }
                 // Above 100, 2 points per read move into PositiveScore, so the value drifts back
                 // toward 100 over repeated reads.
-                if (_hunger - (int)(HungerLosePerHour * timeLived / 60f / 60f) + (int)(HungerLosePerHour * timeSlept / 60f / 60f * 0.5f) > 100)
+                if (_hunger - (int)(HungerLosePerHour * timeLived / 60f / 60f) + (int)(HungerLosePerHour * timeSlept / 60f / 60f * SLEEP_RATIO) > 100)
                 {
                     _hunger -= 2;
                     PositiveScore += 2;
                 }
-                return _hunger - (int)(HungerLosePerHour * timeLived / 60f / 60f) + (int)(HungerLosePerHour * timeSlept / 60f / 60f * 0.5f); ;
+                return _hunger - (int)(HungerLosePerHour * timeLived / 60f / 60f) + (int)(HungerLosePerHour * timeSlept / 60f / 60f * SLEEP_RATIO); ;
 			}
 
 			
@@ -392,7 +392,7 @@ namespace Game.Code.Core.Content.Characters
 			{
                 // Stores the value plus the current loss minus the sleep credit, so the getter
                 // returns exactly this value right after.
-                _hunger = (int)(HungerLosePerHour * timeLived / 60f / 60f) - (int)(HungerLosePerHour * timeSlept / 60f / 60f * 0.5f) + value;
+                _hunger = (int)(HungerLosePerHour * timeLived / 60f / 60f) - (int)(HungerLosePerHour * timeSlept / 60f / 60f * SLEEP_RATIO) + value;
 			}
 		}
         
@@ -405,8 +405,8 @@ namespace Game.Code.Core.Content.Characters
 			{
                 // Same scheme as hunger: loss over time lived, half of it given back for time
                 // slept, and deficit moved into _negativeScore.
-                float FunStat = _fun - (int)(FunLosePerHour * timeLived / 60f / 60f) + (int)(FunLosePerHour * timeSlept / 60f / 60f * 0.5f);
-                if (_fun - (int)(FunLosePerHour * timeLived / 60f / 60f) + (int)(FunLosePerHour * timeSlept / 60f / 60f * 0.5f) < 0)
+                float FunStat = _fun - (int)(FunLosePerHour * timeLived / 60f / 60f) + (int)(FunLosePerHour * timeSlept / 60f / 60f * SLEEP_RATIO);
+                if (_fun - (int)(FunLosePerHour * timeLived / 60f / 60f) + (int)(FunLosePerHour * timeSlept / 60f / 60f * SLEEP_RATIO) < 0)
                 {
                     if (FunStat < -100000)
                     {
@@ -434,17 +434,17 @@ namespace Game.Code.Core.Content.Characters
                         _fun += 2;
                     }
                 }
-                if (_fun - (int)(FunLosePerHour * timeLived / 60f / 60f) + (int)(FunLosePerHour * timeSlept / 60f / 60f * 0.5f) > 100)
+                if (_fun - (int)(FunLosePerHour * timeLived / 60f / 60f) + (int)(FunLosePerHour * timeSlept / 60f / 60f * SLEEP_RATIO) > 100)
                 {
                     _fun -= 2;
                     PositiveScore += 2;
                 }
-                return _fun - (int)(FunLosePerHour * timeLived / 60f / 60f) + (int)(FunLosePerHour * timeSlept / 60f / 60f * 0.5f); ;
+                return _fun - (int)(FunLosePerHour * timeLived / 60f / 60f) + (int)(FunLosePerHour * timeSlept / 60f / 60f * SLEEP_RATIO); ;
 			}
 
 			set
 			{
-                _fun = (int)(FunLosePerHour * timeLived / 60f / 60f) - (int)(FunLosePerHour * timeSlept / 60f / 60f * 0.5f) + value;
+                _fun = (int)(FunLosePerHour * timeLived / 60f / 60f) - (int)(FunLosePerHour * timeSlept / 60f / 60f * SLEEP_RATIO) + value;
 			}
 		}
 

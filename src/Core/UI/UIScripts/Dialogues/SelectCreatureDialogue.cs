@@ -238,7 +238,7 @@ namespace Game.Code.Core.UI.UIScripts.Dialogues
             // The tutorial moves from state 0 to 1 only when creature 0 is confirmed. Other states
             // are left alone.
             if (ApplicationData.IsTutorial && selectedCreature.getId()==0)
-                if (MonoSingletonPersistent<AppData.Tutorial>.Instance.CurrentState == 0)
+                if (MonoSingletonPersistent<AppData.Tutorial>.Instance.CurrentState == AppData.Tutorial.TutorialPhase.Start)
                     MonoSingletonPersistent<AppData.Tutorial>.Instance.CurrentState++;
 
 
